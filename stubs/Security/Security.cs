@@ -1,0 +1,106 @@
+// Stand-in for the host content-management system that loads the module: its security part
+// (secured objects, global permissions and the rights of the current user). Not the host's code.
+using System;
+using System.Configuration;
+
+namespace Telerik.Security.Permissions
+{
+	/// <summary>An object that carries permissions.</summary>
+	public interface ISecured
+	{
+		/// <summary>Name of the secured object.</summary>
+		string Name { get; }
+	}
+
+	/// <summary>The global permissions of one content provider.</summary>
+	public class GlobalPermissions : ISecured
+	{
+		public GlobalPermissions(string name)
+		{
+			this.Name = name;
+		}
+
+		public string Name { get; private set; }
+	}
+
+	/// <summary>
+	/// A request for rights on a secured object. The rights that the current user holds come from
+	/// the host's configuration (<c>userRights</c>), all four by default.
+	/// </summary>
+	public class GlobalPermission
+	{
+		private readonly ISecured secured;
+		private readonly int requestRights;
+
+		public GlobalPermission(ISecured secured, int requestRights)
+		{
+			this.secured = secured;
+			this.requestRights = requestRights;
+		}
+
+		public ISecured Secured
+		{
+			get { return this.secured; }
+		}
+
+		/// <summary>Whether the current user holds the requested rights.</summary>
+		public bool CheckDemand()
+		{
+			return this.CheckDemand(this.requestRights);
+		}
+
+		/// <summary>Whether the current user holds the given rights.</summary>
+		public bool CheckDemand(int rights)
+		{
+			return (CurrentUserRights & rights) == rights;
+		}
+
+		/// <summary>Throws when the current user does not hold the requested rights.</summary>
+		public void Demand()
+		{
+			if (!this.CheckDemand())
+				throw new System.Security.SecurityException("The current user does not hold the requested rights.");
+		}
+
+		/// <summary>The rights of the current user, from the host's configuration.</summary>
+		public static int CurrentUserRights
+		{
+			get
+			{
+				var section = Telerik.Cms.Engine.Configuration.ContentSection.Current;
+				return section == null ? CrudRights.All : section.UserRights;
+			}
+		}
+	}
+}
+
+namespace Telerik.Security.Permissions
+{
+	/// <summary>The rights on content.</summary>
+	public static class CrudRights
+	{
+		public const int View = 1;
+		public const int Create = 2;
+		public const int Modify = 4;
+		public const int Delete = 8;
+		public const int All = View | Create | Modify | Delete;
+
+		/// <summary>Parses a comma separated list of right names.</summary>
+		public static int Parse(string names)
+		{
+			int rights = 0;
+			foreach (string name in (names ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				switch (name.Trim())
+				{
+					case "View": rights |= View; break;
+					case "Create": rights |= Create; break;
+					case "Modify": rights |= Modify; break;
+					case "Delete": rights |= Delete; break;
+					default: throw new ConfigurationErrorsException("Unknown right: " + name);
+				}
+			}
+			return rights;
+		}
+	}
+}
