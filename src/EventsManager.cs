@@ -664,7 +664,7 @@ namespace Telerik.Events
 					{
 						// Opens the root web.config of the application for writing; this is
 						// separate from the read-only copy held by ConfigHelper.
-						this.config = WebConfigurationManager.OpenWebConfiguration("~/");
+						this.config = WebConfigurationManager.OpenWebConfiguration(System.Web.VirtualPathUtility.ToAbsolute("~/"));
 						this.eventsSection = (SectionHandler)this.config.GetSection("telerik/events");
 					}
 					return this.eventsSection;

@@ -67,7 +67,14 @@ namespace Telerik.Events.Tests
 		/// <summary>Runs a public static method of a test class inside the site and returns its result.</summary>
 		public object Run(Type type, string method, params object[] args)
 		{
-			return type.GetMethod(method, BindingFlags.Public | BindingFlags.Static).Invoke(null, args);
+			try
+			{
+				return type.GetMethod(method, BindingFlags.Public | BindingFlags.Static).Invoke(null, args);
+			}
+			catch (TargetInvocationException e)
+			{
+				throw new Exception(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace);
+			}
 		}
 
 		/// <summary>Serves one request; <paramref name="body"/> null makes it a GET.</summary>

@@ -80,8 +80,16 @@ namespace Telerik.Cms.Engine
 		/// <summary>A copy of this item as it is now, kept as one version.</summary>
 		public ContentItem Copy()
 		{
-			ContentItem copy = (ContentItem)this.MemberwiseClone();
-			copy.meta.Clear();
+			ContentItem copy = new ContentItem(this.provider);
+			copy.ID = this.ID;
+			copy.Url = this.Url;
+			copy.Status = this.Status;
+			copy.Owner = this.Owner;
+			copy.DateCreated = this.DateCreated;
+			copy.DateModified = this.DateModified;
+			copy.Version = this.Version;
+			copy.Content = this.Content;
+			copy.tags.AddRange(this.tags);
 			foreach (var pair in this.meta)
 				copy.meta[pair.Key] = pair.Value;
 			return copy;

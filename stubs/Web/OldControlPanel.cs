@@ -96,7 +96,7 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 		/// <summary>The title of the panel: the provider's name unless set otherwise.</summary>
 		public virtual string Title
 		{
-			get { return string.IsNullOrEmpty(this.titleImpl) ? (this.ProviderName ?? string.Empty).Replace('_', ' ') : this.titleImpl; }
+			get { return string.IsNullOrEmpty(this.titleImpl) ? this.Manager.Provider.Name.Replace('_', ' ') : this.titleImpl; }
 		}
 
 		/// <summary>The content provider; null for the default one.</summary>

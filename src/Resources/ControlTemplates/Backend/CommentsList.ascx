@@ -1,0 +1,5 @@
+<%@ Control Language="C#" %>
+<%@ Register TagPrefix="sfWeb" Namespace="Telerik.Cms.Web.UI" Assembly="Telerik.Cms" %>
+<sfWeb:MessageControl ID="message1" runat="server" />
+<h2>Comments</h2>
+<asp:PlaceHolder ID="commentsList" runat="server" />
