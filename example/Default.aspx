@@ -1,0 +1,23 @@
+<%@ Page Language="C#" %>
+<%-- The host's public page: it puts the module's toolbox controls on the page by their control types. --%>
+<script runat="server">
+	protected override void OnInit(EventArgs e)
+	{
+		base.OnInit(e);
+		foreach (Telerik.Web.IToolboxItem item in new Telerik.Events.EventsModule().Controls)
+		{
+			Control control = (Control)Activator.CreateInstance(item.ControlType);
+			control.ID = item.ControlType.Name;
+			this.form1.Controls.Add(new LiteralControl("<h2>" + Server.HtmlEncode(item.DisplayName) + "</h2>"));
+			this.form1.Controls.Add(control);
+		}
+	}
+</script>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title>Events</title><link rel="stylesheet" href="site.css" /></head>
+<body>
+	<p><a href="Default.aspx">Public page</a> | <a href="Admin.aspx">Administration</a></p>
+	<form id="form1" runat="server"></form>
+</body>
+</html>
