@@ -8,6 +8,10 @@
 		{
 			Control control = (Control)Activator.CreateInstance(item.ControlType);
 			control.ID = item.ControlType.Name;
+			// The settings that the designer page saved for this control, kept for the life of the application.
+			string filter = (string)AppDomain.CurrentDomain.GetData(control.ID + ".FilterExpression");
+			if (filter != null)
+				((Telerik.Events.WebControls.EventsView)control).FilterExpression = filter;
 			this.form1.Controls.Add(new LiteralControl("<h2>" + Server.HtmlEncode(item.DisplayName) + "</h2>"));
 			this.form1.Controls.Add(control);
 		}

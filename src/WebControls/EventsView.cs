@@ -541,34 +541,34 @@ namespace Telerik.Events.WebControls
         public void SetFilterExpression(bool showPastEvents, bool showCurrentEvents, bool showFutureEvents)
         {
             // The four time statements are always removed first, so calling this again replaces
-            // the time filter instead of adding to it. Example: false, true, true adds only end <=
+            // the time filter instead of adding to it. Example: false, true, true adds only end >=
             // now.
             ContentFilterBuilder builder = new ContentFilterBuilder(this);
             string startField = EventsManager.ContentSettings[base.ProviderNameImpl].EventStartField;
             string endField = EventsManager.ContentSettings[base.ProviderNameImpl].EventEndField;
             //First remove all the filters
-            builder.RemoveFilter(new MetaSearchInfo(MetaValueTypes.DateTime, endField, "#now", SearchCondition.LessOrEqual, JoinType.And));
-            builder.RemoveFilter(new MetaSearchInfo(MetaValueTypes.DateTime, startField, "#now", SearchCondition.LessThan, JoinType.And));
-            builder.RemoveFilter(new MetaSearchInfo(MetaValueTypes.DateTime, startField, "#now", SearchCondition.GreaterOrEqual, JoinType.And));
-            builder.RemoveFilter(new MetaSearchInfo(MetaValueTypes.DateTime, endField, "#now", SearchCondition.GreaterThan, JoinType.And));
+            builder.RemoveFilter(new MetaSearchInfo(MetaValueTypes.DateTime, endField, "#now", SearchCondition.GreaterOrEqual, JoinType.And));
+            builder.RemoveFilter(new MetaSearchInfo(MetaValueTypes.DateTime, startField, "#now", SearchCondition.GreaterThan, JoinType.And));
+            builder.RemoveFilter(new MetaSearchInfo(MetaValueTypes.DateTime, startField, "#now", SearchCondition.LessOrEqual, JoinType.And));
+            builder.RemoveFilter(new MetaSearchInfo(MetaValueTypes.DateTime, endField, "#now", SearchCondition.LessThan, JoinType.And));
             if (!showPastEvents)
             {
-                // Hiding past events keeps end <= now; if current events are hidden as well, start
-                // < now is added too.
-                builder.AddFilter(new MetaSearchInfo(MetaValueTypes.DateTime, endField, "#now", SearchCondition.LessOrEqual, JoinType.And));
+                // Hiding past events keeps end >= now; if current events are hidden as well, start
+                // > now is added too.
+                builder.AddFilter(new MetaSearchInfo(MetaValueTypes.DateTime, endField, "#now", SearchCondition.GreaterOrEqual, JoinType.And));
                 if (!showCurrentEvents)
                 {
-                    builder.AddFilter(new MetaSearchInfo(MetaValueTypes.DateTime, startField, "#now", SearchCondition.LessThan, JoinType.And));
+                    builder.AddFilter(new MetaSearchInfo(MetaValueTypes.DateTime, startField, "#now", SearchCondition.GreaterThan, JoinType.And));
                 }
             }
             if (!showFutureEvents)
             {
-                // Hiding future events keeps start >= now; if current events are hidden as well,
-                // end > now is added too.
-                builder.AddFilter(new MetaSearchInfo(MetaValueTypes.DateTime, startField, "#now", SearchCondition.GreaterOrEqual, JoinType.And));
+                // Hiding future events keeps start <= now; if current events are hidden as well,
+                // end < now is added too.
+                builder.AddFilter(new MetaSearchInfo(MetaValueTypes.DateTime, startField, "#now", SearchCondition.LessOrEqual, JoinType.And));
                 if (!showCurrentEvents)
                 {
-                    builder.AddFilter(new MetaSearchInfo(MetaValueTypes.DateTime, endField, "#now", SearchCondition.GreaterThan, JoinType.And));
+                    builder.AddFilter(new MetaSearchInfo(MetaValueTypes.DateTime, endField, "#now", SearchCondition.LessThan, JoinType.And));
                 }
             }
         }
@@ -581,8 +581,8 @@ namespace Telerik.Events.WebControls
             string pubField = EventsManager.ContentSettings[base.ProviderNameImpl].PublicationDateField;
             string expField = EventsManager.ContentSettings[base.ProviderNameImpl].ExpirationDateField;
             // Nothing is removed before adding, so each call appends these two statements again.
-            builder.AddFilter(new MetaSearchInfo(MetaValueTypes.DateTime, pubField, "#now", SearchCondition.GreaterOrEqual));
-            builder.AddFilter(new MetaSearchInfo(MetaValueTypes.DateTime, expField, "#now", SearchCondition.LessThan));
+            builder.AddFilter(new MetaSearchInfo(MetaValueTypes.DateTime, pubField, "#now", SearchCondition.LessOrEqual));
+            builder.AddFilter(new MetaSearchInfo(MetaValueTypes.DateTime, expField, "#now", SearchCondition.GreaterThan));
         }
         /// <summary>
         /// Gets the show past events flag by inspecting the filter expression
@@ -708,8 +708,8 @@ namespace Telerik.Events.WebControls
 
             // Uses the current time now, whereas SetPublicationExpirationFilter stores the "#now"
             // token.
-            metaSearch.Add(new MetaSearchInfo(MetaValueTypes.DateTime, pubField, DateTime.Now, SearchCondition.GreaterOrEqual));
-            metaSearch.Add(new MetaSearchInfo(MetaValueTypes.DateTime, expField, DateTime.Now, SearchCondition.LessThan));
+            metaSearch.Add(new MetaSearchInfo(MetaValueTypes.DateTime, pubField, DateTime.Now, SearchCondition.LessOrEqual));
+            metaSearch.Add(new MetaSearchInfo(MetaValueTypes.DateTime, expField, DateTime.Now, SearchCondition.GreaterThan));
 
             string startField = EventsManager.ContentSettings[base.ProviderNameImpl].EventStartField;
             string endField = EventsManager.ContentSettings[base.ProviderNameImpl].EventEndField;
@@ -717,18 +717,18 @@ namespace Telerik.Events.WebControls
 
             if (!this.ShowPastEvents)
             {
-                metaSearch.Add(new MetaSearchInfo(MetaValueTypes.DateTime, endField, DateTime.Now, SearchCondition.LessOrEqual, JoinType.And));
+                metaSearch.Add(new MetaSearchInfo(MetaValueTypes.DateTime, endField, DateTime.Now, SearchCondition.GreaterOrEqual, JoinType.And));
                 if (!this.ShowCurrentEvents)
                 {
-                    metaSearch.Add(new MetaSearchInfo(MetaValueTypes.DateTime, startField, DateTime.Now, SearchCondition.LessThan, JoinType.And));
+                    metaSearch.Add(new MetaSearchInfo(MetaValueTypes.DateTime, startField, DateTime.Now, SearchCondition.GreaterThan, JoinType.And));
                 }
             }
             if (!this.ShowFutureEvents)
             {
-                metaSearch.Add(new MetaSearchInfo(MetaValueTypes.DateTime, startField, DateTime.Now, SearchCondition.GreaterOrEqual, JoinType.And));
+                metaSearch.Add(new MetaSearchInfo(MetaValueTypes.DateTime, startField, DateTime.Now, SearchCondition.LessOrEqual, JoinType.And));
                 if (!this.ShowCurrentEvents)
                 {
-                    metaSearch.Add(new MetaSearchInfo(MetaValueTypes.DateTime, endField, DateTime.Now, SearchCondition.GreaterThan, JoinType.And));
+                    metaSearch.Add(new MetaSearchInfo(MetaValueTypes.DateTime, endField, DateTime.Now, SearchCondition.LessThan, JoinType.And));
                 }
             }
             // Base statements are added after this control's publication and timing statements.

@@ -283,10 +283,41 @@ namespace Telerik.Web.UI
 			IDataSource dataSource = FindDataSource();
 			if (dataSource != null)
 			{
+				ObjectDataSource objectDataSource = dataSource as ObjectDataSource;
+				if (objectDataSource != null && !enumParametersHooked)
+				{
+					objectDataSource.Selecting += ConvertEnumParameters;
+					enumParametersHooked = true;
+				}
 				dataSource.GetView(String.Empty).Select(new DataSourceSelectArguments(), ReadData);
 			}
 			CreateContainers();
 			bound = true;
+		}
+
+		private bool enumParametersHooked;
+
+		/// <summary>
+		/// Turns a select parameter's text into the enum value that the select method takes
+		/// (Mono's ObjectDataSource converts enum parameters as numbers only).
+		/// </summary>
+		private static void ConvertEnumParameters(object sender, ObjectDataSourceSelectingEventArgs e)
+		{
+			ObjectDataSourceView view = (ObjectDataSourceView)sender;
+			Type type = System.Web.Compilation.BuildManager.GetType(view.TypeName, false);
+			if (type == null)
+				return;
+			foreach (System.Reflection.MethodInfo method in type.GetMethods())
+			{
+				if (method.Name != view.SelectMethod || method.GetParameters().Length != e.InputParameters.Count)
+					continue;
+				foreach (System.Reflection.ParameterInfo parameter in method.GetParameters())
+				{
+					string text = e.InputParameters.Contains(parameter.Name) ? e.InputParameters[parameter.Name] as string : null;
+					if (parameter.ParameterType.IsEnum && text != null && Enum.IsDefined(parameter.ParameterType, text))
+						e.InputParameters[parameter.Name] = Enum.Parse(parameter.ParameterType, text);
+				}
+			}
 		}
 
 		/// <summary>Binds again, e.g. after the data changed.</summary>
