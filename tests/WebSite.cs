@@ -42,12 +42,10 @@ namespace Telerik.Events.Tests
 
 		public SiteHost Host { get; private set; }
 
-		private static string FindExample()
+		/// <summary>The example folder beside this source file's folder.</summary>
+		private static string FindExample([System.Runtime.CompilerServices.CallerFilePath] string source = null)
 		{
-			string dir = AppDomain.CurrentDomain.BaseDirectory;
-			while (dir != null && !System.IO.Directory.Exists(Path.Combine(dir, "example")))
-				dir = Path.GetDirectoryName(dir);
-			return Path.Combine(dir, "example");
+			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "example"));
 		}
 
 		public void Dispose()
