@@ -286,6 +286,10 @@ namespace Telerik.Web.UI
 				ObjectDataSource objectDataSource = dataSource as ObjectDataSource;
 				if (objectDataSource != null && !enumParametersHooked)
 				{
+					// The source is built anew on every request, so its parameters are not kept in
+					// view state (Mono would bring back parameters replaced at select time without
+					// their names).
+					objectDataSource.EnableViewState = false;
 					objectDataSource.Selecting += ConvertEnumParameters;
 					enumParametersHooked = true;
 				}
