@@ -201,7 +201,7 @@ namespace Telerik.Events.Tests
 		/// <summary>The name of the form field whose ID ends with the given ID.</summary>
 		public string NameOf(string id)
 		{
-			Match m = Regex.Match(this.Last.Html, "name=\"([^\"]*\\$" + Regex.Escape(id) + ")\"");
+			Match m = Regex.Match(this.Last.Html, "name=\"((?:[^\"]*\\$)?" + Regex.Escape(id) + ")\"");
 			Assert.True(m.Success, "No field " + id + " on the page.");
 			return m.Groups[1].Value;
 		}

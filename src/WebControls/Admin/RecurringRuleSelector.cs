@@ -203,13 +203,49 @@ namespace Telerik.Events.WebControls.Admin
 
         #region Private methods
 
+        /// <summary>
+        /// Shows the current rule: its frequency is checked and only that frequency's pattern is
+        /// visible. An empty or unknown rule checks nothing.
+        /// </summary>
         private void BindRecurringIntervals()
         {
-        }       
-            
+            RadioButton[] frequencies = this.Frequencies;
+            WebControl[] patterns = this.Patterns;
+            for (int i = 0; i < frequencies.Length; i++)
+            {
+                frequencies[i].Checked = this.selectedRecurringRule == RulePrefix + FrequencyNames[i];
+                patterns[i].Visible = frequencies[i].Checked;
+            }
+        }
+
+        /// <summary>
+        /// Sets the rule from the checked frequency, as "FREQ=DAILY"; with none checked the rule is
+        /// left as it is.
+        /// </summary>
         private void SetSelectedRecurringRule()
         {
+            if (this.container == null)
+                return;
+            RadioButton[] frequencies = this.Frequencies;
+            for (int i = 0; i < frequencies.Length; i++)
+            {
+                if (frequencies[i].Checked)
+                    this.selectedRecurringRule = RulePrefix + FrequencyNames[i];
+            }
         }
+
+        private RadioButton[] Frequencies
+        {
+            get { return new RadioButton[] { this.container.HourlyFrequency, this.container.DailyFrequency, this.container.WeeklyFrequency, this.container.MonthlyFrequency, this.container.YearlyFrequency }; }
+        }
+
+        private WebControl[] Patterns
+        {
+            get { return new WebControl[] { this.container.HourlyPattern, this.container.DailyPattern, this.container.WeeklyPattern, this.container.MonthlyPattern, this.container.YearlyPattern }; }
+        }
+
+        private const string RulePrefix = "FREQ=";
+        private static readonly string[] FrequencyNames = { "HOURLY", "DAILY", "WEEKLY", "MONTHLY", "YEARLY" };
             
         #endregion
 
