@@ -14,6 +14,9 @@
 				((Telerik.Events.WebControls.EventsView)control).FilterExpression = filter;
 			this.form1.Controls.Add(new LiteralControl("<h2>" + Server.HtmlEncode(item.DisplayName) + "</h2>"));
 			this.form1.Controls.Add(control);
+			// An event's details offer the host's public comments when the provider takes them.
+			if (item.ControlType == typeof(Telerik.Events.WebControls.EventsView) && Request.QueryString["CntItem"] != null && new Telerik.Cms.Engine.ContentManager("Events").Provider.AllowComments)
+				this.form1.Controls.Add(new HyperLink { ID = "commentLink", Text = "Leave a comment", NavigateUrl = "Comment.aspx?CntItem=" + Server.UrlEncode(Request.QueryString["CntItem"]) });
 		}
 	}
 </script>

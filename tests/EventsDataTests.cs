@@ -23,9 +23,11 @@ namespace Telerik.Events.Tests
 	public class EventsDataTests : IClassFixture<SiteFixture>
 	{
 		private readonly SiteHost host;
+		private readonly WebSite site;
 
 		public EventsDataTests(SiteFixture fixture)
 		{
+			this.site = fixture.Site;
 			this.host = fixture.Site.Host;
 		}
 
@@ -121,6 +123,8 @@ namespace Telerik.Events.Tests
 		public void SaveGeomappingSettingsWritesTheSiteConfiguration()
 		{
 			string config = (string)this.host.Run(typeof(EventsDataTests), nameof(SaveSettings));
+			this.site.Restart();
+			this.site.Host.Run(typeof(EventsDataTests), nameof(FindsAndDeletes));
 			foreach (string value in new[] { "\"gkey\"", "\"/g?key=\"", "\"ykey\"", "\"/y?appid=\"", "\"/live\"" })
 				Assert.Contains(value, config);
 		}

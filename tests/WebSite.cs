@@ -42,6 +42,16 @@ namespace Telerik.Events.Tests
 
 		public SiteHost Host { get; private set; }
 
+		/// <summary>
+		/// Starts the site anew, as ASP.NET does when its Web.config changes (content kept in
+		/// memory is gone); a test that writes the configuration calls this after.
+		/// </summary>
+		public void Restart()
+		{
+			this.Host.Unload();
+			this.Host = (SiteHost)ApplicationHost.CreateApplicationHost(typeof(SiteHost), "/", this.Directory);
+		}
+
 		/// <summary>The example folder beside this source file's folder.</summary>
 		private static string FindExample([System.Runtime.CompilerServices.CallerFilePath] string source = null)
 		{
@@ -62,6 +72,12 @@ namespace Telerik.Events.Tests
 			return null;
 		}
 
+		/// <summary>Ends the site's application domain.</summary>
+		public void Unload()
+		{
+			HttpRuntime.UnloadAppDomain();
+		}
+
 		/// <summary>Runs a public static method of a test class inside the site and returns its result.</summary>
 		public object Run(Type type, string method, params object[] args)
 		{
@@ -71,7 +87,7 @@ namespace Telerik.Events.Tests
 			}
 			catch (TargetInvocationException e)
 			{
-				throw new Exception(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace);
+				throw new Exception(e.InnerException.ToString());
 			}
 		}
 

@@ -210,5 +210,30 @@ namespace Telerik.Events.Configuration
 				this["streamingProviderName"] = value;
 			}
 		}
+
+		/// <summary>
+		/// Writes the section back as it was read, with the current values of its text attributes,
+		/// so that its provider lists are kept whatever the runtime's own serializer does with
+		/// collections that did not change.
+		/// </summary>
+		protected override string SerializeSection(ConfigurationElement parentElement, string name, ConfigurationSaveMode saveMode)
+		{
+			string raw = this.SectionInformation.GetRawXml();
+			if (string.IsNullOrEmpty(raw))
+			{
+				return base.SerializeSection(parentElement, name, saveMode);
+			}
+			System.Xml.XmlDocument document = new System.Xml.XmlDocument();
+			document.LoadXml(raw);
+			foreach (ConfigurationProperty property in this.Properties)
+			{
+				string value = this[property] as string;
+				if (value != null && (document.DocumentElement.HasAttribute(property.Name) || value != (string)property.DefaultValue))
+				{
+					document.DocumentElement.SetAttribute(property.Name, value);
+				}
+			}
+			return document.OuterXml;
+		}
 	}
 }

@@ -33,6 +33,21 @@ var GeomappingEditor = {
 			this.invalidAddressMessage = invalidAddressMessage;
 		}
 		this.created = true;
+		// An event that already has a position shows it on the preview map.
+		var lat = parseFloat(this.Value(this.latitudeId));
+		var lng = parseFloat(this.Value(this.longitudeId));
+		var panel = this.Element(this.geomappingPanelId);
+		if (this.ChosenService() !== "" && !isNaN(lat) && !isNaN(lng) && panel && panel.style.display !== "none") {
+			this.Preview(this.ChosenService(), lat, lng);
+		}
+	},
+
+	// Shows the preview panel and draws the position on it.
+	Preview: function (service, lat, lng) {
+		this.Show(this.mapPreviewPanelId, true);
+		if (typeof Geomapping !== "undefined") {
+			Geomapping.Draw(service, this.mapPreviewPanelId, lat, lng, true, false, 13);
+		}
 	},
 
 	Element: function (id) {
@@ -122,10 +137,7 @@ var GeomappingEditor = {
 			editor.SetValue(editor.latitudeId, String(lat));
 			editor.SetValue(editor.longitudeId, String(lng));
 			if (showPreview) {
-				editor.Show(editor.mapPreviewPanelId, true);
-				if (typeof Geomapping !== "undefined") {
-					Geomapping.Draw(service, editor.mapPreviewPanelId, lat, lng, true, false, 13);
-				}
+				editor.Preview(service, lat, lng);
 			}
 		});
 		return false;

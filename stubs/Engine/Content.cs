@@ -236,10 +236,36 @@ namespace Telerik.Cms.Engine
 			return category;
 		}
 
+		/// <summary>Renames a category; the items in it (by their category fields) follow it.</summary>
+		public virtual void RenameCategory(Guid id, string name)
+		{
+			lock (this.sync)
+			{
+				ICategory category = this.categories.FirstOrDefault(c => c.ID == id);
+				if (category == null)
+					return;
+				this.MoveItems(category.CategoryName, name);
+				category.CategoryName = name;
+			}
+		}
+
+		/// <summary>Deletes a category; the items in it are left without one.</summary>
 		public virtual void DeleteCategory(Guid id)
 		{
 			lock (this.sync)
+			{
+				foreach (ICategory category in this.categories.Where(c => c.ID == id))
+					this.MoveItems(category.CategoryName, string.Empty);
 				this.categories.RemoveAll(c => c.ID == id);
+			}
+		}
+
+		/// <summary>Sets the category fields (of type Taxon) that hold one category name to another.</summary>
+		private void MoveItems(string from, string to)
+		{
+			foreach (IMetaInfo info in this.metaKeys.Values.Where(k => k.ValueType == MetaValueTypes.Taxon))
+				foreach (ContentItem item in this.items.Values.Where(i => string.Equals(Convert.ToString(i.GetMetaData(info.Key)), from, StringComparison.OrdinalIgnoreCase)))
+					item.SetMetaData(info.Key, to);
 		}
 
 		/// <summary>The comments on this provider's items, newest first.</summary>
@@ -452,6 +478,15 @@ namespace Telerik.Cms.Engine.Configuration
 		public ProviderSettingsCollection Providers
 		{
 			get { return (ProviderSettingsCollection)this["providers"]; }
+		}
+
+		/// <summary>
+		/// The section is never changed in code: when the site's configuration is saved, it is
+		/// written back as it was read (with the providers' own settings).
+		/// </summary>
+		protected override string SerializeSection(ConfigurationElement parentElement, string name, ConfigurationSaveMode saveMode)
+		{
+			return this.SectionInformation.GetRawXml() ?? base.SerializeSection(parentElement, name, saveMode);
 		}
 	}
 }

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace Telerik.Cms.Engine.ContentViewFiltering
 {
@@ -101,12 +102,23 @@ namespace Telerik.Cms.Engine.ContentViewFiltering
 			this.control = control;
 		}
 
-		/// <summary>The statements of a filter expression; statements are separated by ";".</summary>
+		/// <summary>
+		/// The statements of a filter expression; statements are separated by ";". A statement
+		/// may also have the short form of the old admin panel's search, "field ~ words"
+		/// (contains) or "field = value" (equal).
+		/// </summary>
 		public static List<ContentFilterStatement> Parse(string filterExpression)
 		{
 			var statements = new List<ContentFilterStatement>();
 			foreach (string text in (filterExpression ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
 			{
+				Match search = Regex.Match(text, "^(\\S+) ([~=]) (.*)$");
+				if (search.Success)
+				{
+					statements.Add(new ContentFilterStatement(search.Groups[1].Value, search.Groups[3].Value,
+						search.Groups[2].Value == "~" ? ContentFilter.Condition.Contains : ContentFilter.Condition.Equal, ContentFilter.JoinType.And));
+					continue;
+				}
 				string[] parts = text.Split(':');
 				if (parts.Length != 4)
 					throw new FormatException("Not a filter statement: " + text);

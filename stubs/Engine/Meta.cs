@@ -2,6 +2,7 @@
 // meta fields, search statements and categories. Not the host's code.
 using System;
 using System.Globalization;
+using System.Linq;
 
 namespace Telerik.Cms.Engine
 {
@@ -133,9 +134,16 @@ namespace Telerik.Cms.Engine
 		public SearchCondition Condition { get; private set; }
 		public JoinType JoinType { get; private set; }
 
+		/// <summary>A "Tags" statement holds when one of the item's tags satisfies it.</summary>
 		public bool Matches(IContent item, DateTime now)
 		{
-			object actual = item.GetMetaData(this.Key);
+			if (this.Key == "Tags")
+				return this.Condition == SearchCondition.IsNotSelected ? item.Tags.Count == 0 : item.Tags.Any(t => this.Holds(t, now));
+			return this.Holds(item.GetMetaData(this.Key), now);
+		}
+
+		private bool Holds(object actual, DateTime now)
+		{
 			if (this.Condition == SearchCondition.IsNotSelected)
 				return actual == null || actual.ToString().Length == 0;
 			if (actual == null)

@@ -13,7 +13,8 @@ namespace Telerik.Cms.Engine
 {
 	/// <summary>
 	/// Feeds the content of one provider. Settings: ProviderName, ItemUrl, ItemCount, FilterExpr
-	/// (category names, ";" separated), SyndicationType, SummarySettings, SortExpr.
+	/// (category names, ";" separated), SyndicationType, SummarySettings, SortExpr. An item's date is
+	/// that of the date field the feed is sorted by.
 	/// </summary>
 	public abstract class RssChannelProvider : IFilterableContentControl
 	{
@@ -59,18 +60,36 @@ namespace Telerik.Cms.Engine
 		{
 			ContentManager manager = new ContentManager(this.ProviderName);
 			IEnumerable<IContent> items = ContentSorter.Sort(manager.GetContent(null, ContentStatus.Published, manager.GetFilter(this.FilterExpression)), this.SortExpression);
-			return items.Take(this.ItemCount).Select(this.CreateItem).ToList();
+			string dateField = this.DateField(manager);
+			return items.Take(this.ItemCount).Select(i => this.CreateItem(i, dateField)).ToList();
 		}
 
-		private RssItem CreateItem(IContent content)
+		private RssItem CreateItem(IContent content, string dateField)
 		{
 			RssItem item = new RssItem();
 			item.Title = Convert.ToString(content.GetMetaData("Title"), CultureInfo.InvariantCulture);
 			item.Link = this.ItemUrl + (this.ItemUrl.Contains("?") ? "&" : "?") + this.ContentProviderKey + "=" + content.ProviderName + "&" + this.ContentItemKey + "=" + content.ID;
-			item.PubDate = content.GetMetaData("Publication_Date") as DateTime? ?? content.DateModified;
-			if (this.SyndicationType != SyndicationType.TitleOnly)
-				item.Description = this.SummarySettings.Summarize(Convert.ToString(content.Content, CultureInfo.InvariantCulture));
+			item.PubDate = (dateField == null ? null : content.GetMetaData(dateField) as DateTime?) ?? content.DateModified;
+			string text = Convert.ToString(content.Content, CultureInfo.InvariantCulture);
+			if (this.SyndicationType == SyndicationType.Full)
+				item.Description = text;
+			else if (this.SyndicationType == SyndicationType.Summary)
+				item.Description = this.SummarySettings.Summarize(text);
 			return item;
+		}
+
+		/// <summary>
+		/// The field of the items' dates: the field that orders the feed when the provider declares it
+		/// a date field (a feed is ordered by its items' dates); null for the time an item last changed.
+		/// </summary>
+		private string DateField(ContentManager manager)
+		{
+			string field = string.IsNullOrEmpty(this.SortExpression) ? null : this.SortExpression.Trim().Split(' ')[0];
+			IMetaInfo info;
+			if (field != null && manager.MetaKeys.TryGetValue(field, out info)
+				&& (info.ValueType == MetaValueTypes.DateTime || info.ValueType == MetaValueTypes.SmartDateTime))
+				return field;
+			return null;
 		}
 	}
 

@@ -25,7 +25,8 @@ namespace Telerik.Security.Permissions
 
 	/// <summary>
 	/// A request for rights on a secured object. The rights that the current user holds come from
-	/// the host's configuration (<c>userRights</c>), all four by default.
+	/// the host's configuration (<c>userRights</c>), all four by default, unless the host's
+	/// current-user hook (<see cref="CurrentUserRightsOverride"/>) sets them.
 	/// </summary>
 	public class GlobalPermission
 	{
@@ -62,11 +63,19 @@ namespace Telerik.Security.Permissions
 				throw new System.Security.SecurityException("The current user does not hold the requested rights.");
 		}
 
-		/// <summary>The rights of the current user, from the host's configuration.</summary>
+		/// <summary>
+		/// The host's current-user hook: the rights of the user whom the host has signed in, for
+		/// this application domain. Null (the default) leaves the configured rights in force.
+		/// </summary>
+		public static int? CurrentUserRightsOverride { get; set; }
+
+		/// <summary>The rights of the current user: the hook's when set, else the host's configuration's.</summary>
 		public static int CurrentUserRights
 		{
 			get
 			{
+				if (CurrentUserRightsOverride.HasValue)
+					return CurrentUserRightsOverride.Value;
 				var section = Telerik.Cms.Engine.Configuration.ContentSection.Current;
 				return section == null ? CrudRights.All : section.UserRights;
 			}

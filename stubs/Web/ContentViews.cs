@@ -161,8 +161,9 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 
 	/// <summary>
 	/// Edits one item (a new one when the parameter names none): fills the template's fields by
-	/// meta key ("Title", the provider's meta fields, "content" for the text, "Tags" comma separated),
-	/// and saves them through the manager when "saveButton" is clicked, then goes to the list.
+	/// meta key ("Title", the provider's meta fields, "content" for the text, "Tags" comma separated;
+	/// a category field that is a list offers the provider's categories), and saves them through the
+	/// manager when "saveButton" is clicked, then goes to the list.
 	/// </summary>
 	public abstract class ContentItemEdit<THost> : ContentAdminView<THost> where THost : Control
 	{
@@ -195,6 +196,15 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 			{
 				this.SetLink("historyLink", this.GetHistoryCommand(item.ID));
 				this.SetLink("previewLink", this.GetPreviewCommand(item.ID));
+			}
+			foreach (IMetaInfo info in this.Manager.MetaKeys.Values.Where(k => k.ValueType == MetaValueTypes.Taxon))
+			{
+				ListControl categories = this.Container.GetControl<ListControl>(info.Key, false);
+				if (categories == null)
+					continue;
+				foreach (string name in new[] { string.Empty }.Concat(this.Manager.GetCategories().Cast<ICategory>().Select(c => c.CategoryName)))
+					if (categories.Items.FindByValue(name) == null)
+						categories.Items.Add(name);
 			}
 			this.SetContentForm(item);
 		}
@@ -326,7 +336,7 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 			ITextControl name = this.Container.GetControl<ITextControl>("categoryName", true);
 			this.Container.GetControl<IButtonControl>("addCategory", true).Click += (s, e) =>
 			{
-				if (name.Text.Trim().Length > 0)
+				if (name.Text.Trim().Length > 0 && !this.Manager.GetCategories().Cast<ICategory>().Any(c => string.Equals(c.CategoryName, name.Text.Trim(), StringComparison.OrdinalIgnoreCase)))
 					this.Manager.Provider.CreateCategory(name.Text.Trim());
 				this.Page.Response.Redirect(this.Page.Request.RawUrl, false);
 			};
@@ -338,7 +348,12 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 				TableRow row = new TableRow();
 				TextBox rename = new TextBox { ID = "name" + table.Rows.Count, Text = category.CategoryName };
 				LinkButton save = new LinkButton { ID = "rename" + table.Rows.Count, Text = "Rename" };
-				save.Click += (s, e) => current.CategoryName = rename.Text.Trim();
+				save.Click += (s, e) =>
+				{
+					if (rename.Text.Trim().Length > 0)
+						this.Manager.Provider.RenameCategory(current.ID, rename.Text.Trim());
+					this.Page.Response.Redirect(this.Page.Request.RawUrl, false);
+				};
 				LinkButton delete = new LinkButton { ID = "delete" + table.Rows.Count, Text = "Delete" };
 				delete.Click += (s, e) => { this.Manager.Provider.DeleteCategory(current.ID); this.Page.Response.Redirect(this.Page.Request.RawUrl, false); };
 				LinkButton open = new LinkButton { ID = "open" + table.Rows.Count, Text = "Events" };
@@ -351,7 +366,7 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 				}
 				table.Rows.Add(row);
 			}
-			holder.Controls.Add(table);
+			holder.Controls.Add(table.Rows.Count > 0 ? (Control)table : new LiteralControl("<p class=\"empty\">No categories yet.</p>"));
 		}
 	}
 
@@ -369,7 +384,7 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 			foreach (var tag in counts)
 				list.Items.Add(new ListItem(tag.Key + " (" + tag.Count() + ")", tag.Key));
 			list.Click += (s, e) => this.RedirectOnOpenContent(new ContentFilterStatement("Tags", list.Items[e.Index].Value, ContentFilter.Condition.Equal, ContentFilter.JoinType.And).ToString());
-			holder.Controls.Add(list);
+			holder.Controls.Add(list.Items.Count > 0 ? (Control)list : new LiteralControl("<p class=\"empty\">No tags yet.</p>"));
 		}
 	}
 
@@ -391,8 +406,11 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 		}
 	}
 
-	/// <summary>The comments on the provider's items, each with edit and item links.</summary>
-	public abstract class CommentsList<THost> : ContentAdminView<THost> where THost : Control
+	/// <summary>
+	/// The comments on the provider's items, newest first, each with view and edit links and a link
+	/// to its item.
+	/// </summary>
+	public abstract class CommentsList<THost> : CommentView<THost> where THost : Control
 	{
 		protected abstract string GetEditCommentCommand(string commentId);
 		protected abstract string GetParentItemCommand(string commentParentId);
@@ -404,26 +422,41 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 			Table table = new Table { ID = "commentsTable" };
 			foreach (Comment comment in this.Manager.Provider.GetComments())
 			{
+				IContent item = this.Manager.GetContent(comment.ParentID);
 				TableRow row = new TableRow();
+				row.Cells.Add(new TableCell { Text = ContentFields.Format(comment.Posted) });
 				row.Cells.Add(new TableCell { Text = HttpUtility.HtmlEncode(comment.Author) });
 				row.Cells.Add(new TableCell { Text = HttpUtility.HtmlEncode(comment.Text) });
 				TableCell links = new TableCell();
+				links.Controls.Add(new HyperLink { Text = item == null ? "(deleted)" : HttpUtility.HtmlEncode(TitleOf(item)), NavigateUrl = item == null ? null : this.GetParentItemCommand(comment.ParentID.ToString()) });
+				links.Controls.Add(new LiteralControl(" | "));
+				links.Controls.Add(new HyperLink { Text = "View", NavigateUrl = this.GetCommentCommand(typeof(CommentsPreview<THost>), comment.ID) });
+				links.Controls.Add(new LiteralControl(" | "));
 				links.Controls.Add(new HyperLink { Text = "Edit", NavigateUrl = this.GetEditCommentCommand(comment.ID.ToString()) });
-				links.Controls.Add(new LiteralControl(" "));
-				links.Controls.Add(new HyperLink { Text = "Item", NavigateUrl = this.GetParentItemCommand(comment.ParentID.ToString()) });
 				row.Cells.Add(links);
 				table.Rows.Add(row);
 			}
-			holder.Controls.Add(table);
+			holder.Controls.Add(table.Rows.Count > 0 ? (Control)table : new LiteralControl("<p class=\"empty\">No comments yet.</p>"));
 		}
 	}
 
-	/// <summary>A view of the comment that the parameter names.</summary>
+	/// <summary>A view of the comments; its parameter names a comment.</summary>
 	public abstract class CommentView<THost> : ContentAdminView<THost> where THost : Control
 	{
 		protected Comment CurrentComment
 		{
 			get { return this.Manager.Provider.GetComments().FirstOrDefault(c => c.ID == this.DataItemId); }
+		}
+
+		/// <summary>The command of the host's view of the given kind (e.g. the list or the preview) for a comment.</summary>
+		protected string GetCommentCommand(Type viewKind, Guid commentId)
+		{
+			ViewInfo view = ((ViewModeControlBase)this.HostControl).Views.FirstOrDefault(v => viewKind.IsAssignableFrom(v.ViewType));
+			if (view == null)
+				return null;
+			List<string> path = (this.Page.Request.QueryString[ViewKey] ?? string.Empty).Split('/').Take(this.Depth - 1).ToList();
+			path.Add(KeyOf(view.ViewType));
+			return this.CreateCommandUrl(path, commentId == Guid.Empty ? null : commentId.ToString(), null);
 		}
 	}
 
@@ -459,7 +492,7 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 		}
 	}
 
-	/// <summary>Shows one comment.</summary>
+	/// <summary>Shows one comment, with links to the list and to its edit form.</summary>
 	public abstract class CommentsPreview<THost> : CommentView<THost> where THost : Control
 	{
 		protected override void InitializeControls(Control viewContainer)
@@ -467,8 +500,14 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 			base.InitializeControls(viewContainer);
 			Comment comment = this.CurrentComment;
 			ITextControl text = this.Container.GetControl<ITextControl>("commentText", true);
-			if (comment != null)
-				text.Text = HttpUtility.HtmlEncode(comment.Author + ": " + comment.Text);
+			this.SetLink("listLink", this.GetCommentCommand(typeof(CommentsList<THost>), Guid.Empty));
+			if (comment == null)
+				return;
+			text.Text = HttpUtility.HtmlEncode(comment.Text);
+			ITextControl author = this.Container.GetControl<ITextControl>("author", false);
+			if (author != null)
+				author.Text = HttpUtility.HtmlEncode(comment.Author + ", " + ContentFields.Format(comment.Posted));
+			this.SetLink("editLink", this.GetCommentCommand(typeof(CommentsEdit<THost>), comment.ID));
 		}
 	}
 }

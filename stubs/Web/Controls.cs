@@ -54,6 +54,11 @@ namespace Telerik.Cms.Web.UI
 
 		private static Control Find(Control parent, string id)
 		{
+			// Mono builds the user control of a template from Page.LoadTemplate only when it joins
+			// the page (.NET builds it at once): one searched before that is built here.
+			UserControl userControl = parent as UserControl;
+			if (userControl != null && userControl.Page == null && HttpContext.Current != null && HttpContext.Current.Handler is Page)
+				userControl.InitializeAsUserControl((Page)HttpContext.Current.Handler);
 			foreach (Control child in parent.Controls)
 			{
 				if (child.ID == id)
