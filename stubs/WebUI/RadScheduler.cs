@@ -294,11 +294,6 @@ namespace Telerik.Web.UI
 					enumParametersHooked = true;
 				}
 				dataSource.GetView(String.Empty).Select(new DataSourceSelectArguments(), ReadData);
-				// Mono's parameter collection does not mark a parameter put in through its indexer
-				// (as a Selecting handler may do) as changed, so the next postback would restore it
-				// without name or value; marking all of them keeps them whole in view state.
-				if (objectDataSource != null)
-					objectDataSource.SelectParameters.SetDirty();
 			}
 			CreateContainers();
 			bound = true;
