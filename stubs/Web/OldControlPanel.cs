@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
@@ -45,6 +46,12 @@ namespace Telerik.Web
 		{
 			this.ChildControlsCreated = false;
 		}
+
+		/// <summary>Builds the panel's controls now if they are not built yet.</summary>
+		internal void Build()
+		{
+			this.EnsureChildControls();
+		}
 	}
 }
 
@@ -53,7 +60,7 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 	/// <summary>
 	/// The old admin panel of a content provider: in the list modes a list of the provider's items
 	/// (ListCnt), in the edit modes a form with a field per meta key (EditCnt). Its command panels
-	/// are shown before it.
+	/// are shown before it, and built before its view since they choose the provider.
 	/// </summary>
 	[ToolboxItem(false)]
 	public class ControlPanel : WebControl, INamingContainer
@@ -166,7 +173,44 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 		{
 			base.OnInit(e);
 			this.Page.RegisterRequiresControlState(this);
+			this.Page.PreRenderComplete += this.Page_PreRenderComplete;
 			this.EnsureCommandArea();
+		}
+
+		/// <summary>
+		/// Mono keeps control state by order of registration and keeps the controls of a view
+		/// dropped during the request registered: the next request, which builds only the new
+		/// view, would hand their state to the new view's controls. Once the views are settled,
+		/// the controls that left the page are taken off the page's list.
+		/// </summary>
+		private void Page_PreRenderComplete(object sender, EventArgs e)
+		{
+			FieldInfo field = typeof(Page).GetField("requireStateControls", BindingFlags.Instance | BindingFlags.NonPublic);
+			List<Control> registered = field == null ? null : field.GetValue(this.Page) as List<Control>;
+			if (registered != null)
+				registered.RemoveAll(control => !IsInPage(control));
+		}
+
+		private static bool IsInPage(Control control)
+		{
+			for (; control != null; control = control.Parent)
+			{
+				if (control is Page)
+					return true;
+			}
+			return false;
+		}
+
+		/// <summary>Builds the command panels before the view: they choose the provider that the view shows.</summary>
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			foreach (ICommandPanel panel in this.CommandPanels)
+			{
+				CommandPanelBase commandPanel = panel as CommandPanelBase;
+				if (commandPanel != null)
+					commandPanel.Build();
+			}
 		}
 
 		protected override void LoadControlState(object savedState)
@@ -194,6 +238,11 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 			this.EnsureCommandArea();
 			this.listCnt = null;
 			this.editCnt = null;
+			this.titleImpl = null;
+			// The list is explored: ItemsList (the first mode, and the one command panels ask
+			// for) opens it as Explore, whose items are created and edited as sub items.
+			if (this.Mode == Modes.ItemsList)
+				this.Mode = Modes.Explore;
 			if (this.Mode == Modes.ItemNew || this.Mode == Modes.AddSubItem || this.EditsExisting)
 				this.CreateEditView();
 			else if (this.Mode == Modes.ItemPreview)
@@ -221,29 +270,43 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 			this.RenderEndTag(writer);
 		}
 
-		/// <summary>Handles the commands of the panel's buttons: Edit, Preview, CreateNew, Save (or SaveContent) and Cancel.</summary>
+		/// <summary>
+		/// Handles the commands of the panel's buttons: Edit, Preview, CreateNew, Save (or
+		/// SaveContent), Cancel and ShowAll (clears the list's filters). Items of the explored
+		/// list are edited and created as sub items, and their form returns to Explore.
+		/// </summary>
 		protected virtual void button_Command(object sender, CommandEventArgs e)
 		{
 			switch (e.CommandName)
 			{
 				case "Edit":
+					this.itemId = new Guid((string)e.CommandArgument);
+					this.Mode = Modes.EditSubItem;
+					break;
 				case "Preview":
 					this.itemId = new Guid((string)e.CommandArgument);
-					this.Mode = e.CommandName == "Edit" ? Modes.ItemEdit : Modes.ItemPreview;
+					this.Mode = Modes.ItemPreview;
 					break;
 				case "CreateNew":
 					this.itemId = Guid.Empty;
-					if (this.Mode != Modes.AddSubItem)
+					if (this.Mode == Modes.Explore)
+						this.Mode = Modes.AddSubItem;
+					else if (this.Mode != Modes.AddSubItem)
 						this.Mode = Modes.ItemNew;
 					break;
 				case "Save":
 				case "SaveContent":
 					if (!this.SaveItem())
 						return;
-					this.Mode = Modes.ItemsList;
+					this.Mode = this.ListMode;
 					break;
 				case "Cancel":
-					this.Mode = Modes.ItemsList;
+					this.Mode = this.ListMode;
+					break;
+				case "ShowAll":
+					this.FilterExpression = null;
+					this.TagFilter = null;
+					this.CategoryFilter = null;
 					break;
 				default:
 					return;
@@ -293,6 +356,12 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 			get { return new ContentManager(this.ProviderName); }
 		}
 
+		/// <summary>The list that the form or preview of the current mode returns to.</summary>
+		private Modes ListMode
+		{
+			get { return this.Mode == Modes.AddSubItem || this.Mode == Modes.EditSubItem ? Modes.Explore : Modes.ItemsList; }
+		}
+
 		/// <summary>Whether the form edits a stored item rather than a new one.</summary>
 		private bool EditsExisting
 		{
@@ -330,6 +399,13 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 			catch (FormatException)
 			{
 				this.listCnt.Controls.Add(new MessageControl { Message = "The filter \"" + this.FilterExpression + "\" is not valid; all items are shown.", Mode = MessageMode.Error });
+			}
+			string filters = string.Join("; ", new[] { this.FilterExpression, this.TagFilter, this.CategoryFilter }.Where(f => !string.IsNullOrEmpty(f)));
+			if (filters.Length > 0)
+			{
+				this.listCnt.Controls.Add(new LiteralControl("<p>Filtered by " + System.Web.HttpUtility.HtmlEncode(filters) + " "));
+				this.listCnt.Controls.Add(this.CreateButton("showAll", "Show all", "ShowAll", null));
+				this.listCnt.Controls.Add(new LiteralControl("</p>"));
 			}
 			if (this.GetPermission().CheckDemand(CrudRights.Create))
 				this.listCnt.Controls.Add(this.CreateButton("createNew", "Create new", "CreateNew", null));
@@ -496,9 +572,17 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 			return list;
 		}
 
-		/// <summary>The panel's children; clearing them keeps the command panels.</summary>
+		/// <summary>
+		/// The panel's children; clearing them keeps the command panels and, as clearing a naming
+		/// container's children does, numbers the next view's controls from ctl00 again, so that
+		/// a view built after another in one request has the IDs it gets on the next request.
+		/// </summary>
 		private sealed class PanelControlCollection : ControlCollection
 		{
+			private static readonly MethodInfo ResetChildNames =
+				typeof(Control).GetMethod("ResetChildNames", BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null)
+				?? typeof(Control).GetMethod("ClearNamingContainer", BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+
 			public PanelControlCollection(ControlPanel owner)
 				: base(owner)
 			{
@@ -512,6 +596,8 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 					if (this[i] != area)
 						this.RemoveAt(i);
 				}
+				if (ResetChildNames != null)
+					ResetChildNames.Invoke(this.Owner, null);
 			}
 		}
 

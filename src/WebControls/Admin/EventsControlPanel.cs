@@ -474,7 +474,7 @@ namespace Telerik.Events.WebControls.Admin
 				ul.Controls.Add(li);
 				button = new LinkButton();
 				button.Text = Resources.Messages.Permissions;
-				button.ID = "permissionViewBotton";
+				button.ID = "permissionViewButton";
 				li.Controls.Add(button);
 			}
 			#endregion Methods
