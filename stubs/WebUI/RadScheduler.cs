@@ -752,7 +752,9 @@ namespace Telerik.Web.UI
 			if (onClick != null)
 				writer.AddAttribute(HtmlTextWriterAttribute.Onclick, onClick);
 			writer.RenderBeginTag(HtmlTextWriterTag.A);
-			writer.Write(HttpUtility.HtmlEncode(text));
+			// Signs outside ASCII are written as character references, whatever the response encoding.
+			foreach (char c in HttpUtility.HtmlEncode(text))
+				writer.Write(c > 127 ? "&#" + (int)c + ";" : c.ToString());
 			writer.RenderEndTag();
 		}
 
