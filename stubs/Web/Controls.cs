@@ -108,7 +108,7 @@ namespace Telerik.Cms.Web.UI
 		public static ITemplate GetTemplate(string templatePath, string resourceName, Type assemblyInfo, Type localizationAssemblyInfo, Type controlType, string key)
 		{
 			if (FileExists(templatePath))
-				return Load(templatePath);
+				return CurrentPage.LoadTemplate(templatePath);
 			Type type = assemblyInfo ?? controlType;
 			string virtualPath = EmbeddedTemplatesPath + resourceName;
 			string physicalPath = HostingEnvironment.MapPath(virtualPath);
@@ -126,46 +126,13 @@ namespace Telerik.Cms.Web.UI
 					}
 				}
 			}
-			return Load(virtualPath);
+			return CurrentPage.LoadTemplate(virtualPath);
 		}
 
 		/// <summary>The template at <paramref name="templatePath"/> when that file exists, else the default.</summary>
 		public static ITemplate GetTemplate<TDefault>(string templatePath) where TDefault : ITemplate, new()
 		{
-			return FileExists(templatePath) ? Load(templatePath) : new TDefault();
-		}
-
-		private static ITemplate Load(string virtualPath)
-		{
-			return new InitializedTemplate(CurrentPage.LoadTemplate(virtualPath), CurrentPage);
-		}
-
-		/// <summary>
-		/// A template file whose instances build their controls at once, so that they can be
-		/// looked up before the container joins the page.
-		/// </summary>
-		private class InitializedTemplate : ITemplate
-		{
-			private readonly ITemplate template;
-			private readonly Page page;
-
-			public InitializedTemplate(ITemplate template, Page page)
-			{
-				this.template = template;
-				this.page = page;
-			}
-
-			public void InstantiateIn(Control container)
-			{
-				int first = container.Controls.Count;
-				this.template.InstantiateIn(container);
-				for (int i = first; i < container.Controls.Count; i++)
-				{
-					UserControl control = container.Controls[i] as UserControl;
-					if (control != null)
-						control.InitializeAsUserControl(this.page);
-				}
-			}
+			return FileExists(templatePath) ? CurrentPage.LoadTemplate(templatePath) : new TDefault();
 		}
 
 		private static bool FileExists(string virtualPath)
