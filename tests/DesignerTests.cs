@@ -40,6 +40,8 @@ namespace Telerik.Events.Tests
 			{
 				string html = browser.Get("/Designer.aspx").Html;
 				Assert.Contains("lnkCreateAnEvent", html);
+				string target = System.Text.RegularExpressions.Regex.Match(html, "top.location = (?:'|&#39;)([^'&]*)").Groups[1].Value;
+				Assert.Contains("viewCommands", new Browser(this.host).Get("/" + target).Html);
 				Assert.True(Ticked(html, "pastItems"));
 				browser.Post(new Dictionary<string, string>
 				{
