@@ -42,9 +42,6 @@ namespace Telerik.Cms.Web.UI
 			get { return this.views; }
 		}
 
-		/// <summary>The child view that is shown, when this view hosts views.</summary>
-		public ViewModeControlBase CurrentView { get; private set; }
-
 		public virtual string Title
 		{
 			get { return (string)this.ViewState["Title"] ?? string.Empty; }
@@ -156,7 +153,6 @@ namespace Telerik.Cms.Web.UI
 				view.ID = "view";
 				view.HostControl = this;
 				view.Depth = this.Depth + 1;
-				this.CurrentView = view;
 				this.CreateViewCommands(this.views);
 				this.Controls.Add(view);
 			}
