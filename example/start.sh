@@ -15,6 +15,8 @@ cp src/bin/Debug/net48/Telerik.Events.dll src/bin/Debug/net48/Telerik.Cms.dll "$
 mkdir -p "$site/maps"
 cp stubs/Maps/maps.js "$site/maps/maps.js"
 run=$(mktemp -d)
+# nginx's workers run as another user and keep large request bodies in this folder.
+chmod 755 "$run"
 cat > "$run/nginx.conf" <<CONF
 daemon off;
 pid $run/nginx.pid;
