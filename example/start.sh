@@ -11,6 +11,8 @@ dotnet build src/Telerik.Events.csproj -nologo -v q
 site="$PWD/example"
 mkdir -p "$site/bin"
 cp src/bin/Debug/net48/Telerik.Events.dll src/bin/Debug/net48/Telerik.Cms.dll "$site/bin/"
+# The module's templates are written out again from the new build.
+rm -rf "$site/App_Templates"
 # The map services' stand-in script, where the site's configuration points their API URLs.
 mkdir -p "$site/maps"
 cp stubs/Maps/maps.js "$site/maps/maps.js"

@@ -24,7 +24,7 @@ namespace Telerik.Events.Tests
 		}
 
 		/// <summary>Fills the new-event form and saves it; returns the page shown after.</summary>
-		public static Response CreateEvent(Browser browser, string title, string start, string end, string publication = "2020-01-01", string street = "1 Main St")
+		public static Response CreateEvent(Browser browser, string title, string start, string end, string publication = "2020-01-01", string street = "1 Main St", string category = "")
 		{
 			browser.Get("/Admin.aspx?view=EventsItemsView/EventsItemNew");
 			return browser.Post(new Dictionary<string, string>
@@ -36,6 +36,7 @@ namespace Telerik.Events.Tests
 				{ browser.NameOf("Expiration_Date$dateInput"), "2099-01-01" },
 				{ browser.NameOf("Street"), street },
 				{ browser.NameOf("City"), "Springfield" },
+				{ browser.NameOf("Category"), category },
 				{ browser.NameOf("saveButton"), "Save" },
 			});
 		}
@@ -58,8 +59,10 @@ namespace Telerik.Events.Tests
 		[Fact]
 		public void NewEventFormCreatesAnEventThatListsAndEdits()
 		{
+			this.host.Run(typeof(RssTests), nameof(RssTests.CreateCategories), (object)new[] { "Concerts" });
 			var browser = new Browser(this.host);
-			string list = CreateEvent(browser, "Jazz night", "2035-06-01 20:00", "2035-06-01 23:00").Html;
+			Assert.Contains("<option value=\"Concerts\">Concerts</option>", browser.Get("/Admin.aspx?view=EventsItemsView/EventsItemNew").Html);
+			string list = CreateEvent(browser, "Jazz night", "2035-06-01 20:00", "2035-06-01 23:00", category: "Concerts").Html;
 			Assert.Contains("Jazz night", list);
 			Assert.Equal("Jazz night", this.host.Run(typeof(AdminTests), nameof(EventTitles), new DateTime(2035, 6, 1), new DateTime(2035, 6, 2)));
 
@@ -73,6 +76,7 @@ namespace Telerik.Events.Tests
 
 			string preview = browser.Get("/Admin.aspx?view=EventsItemsView/EventsItemPreview&param=" + id).Html;
 			Assert.Contains("Jazz evening", preview);
+			Assert.Contains(">Concerts<", preview);
 			Assert.Contains("Version 2", browser.Get("/Admin.aspx?view=EventsItemsView/EventsItemHistory&param=" + id).Html);
 		}
 

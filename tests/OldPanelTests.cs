@@ -45,10 +45,16 @@ namespace Telerik.Events.Tests
 				{ browser.NameOf("Title"), "Paper boats" },
 				{ browser.NameOf("Event_Start$dateInput"), "2041-03-05 10:00" },
 				{ browser.NameOf("Event_End$dateInput"), "2041-03-05 12:00" },
+				{ browser.NameOf("editor"), "Text of X" },
 			});
 			string form = browser.Post(new Dictionary<string, string> { { browser.NameOf("cancelButton1"), "Back" } }).Html;
 			Assert.Contains("value=\"Paper boats\"", form);
-			Assert.Contains(">Paper boats<", Click(browser, "EditCnt$save").Html);
+			string list = Click(browser, "EditCnt$save").Html;
+			Assert.Contains(">Paper boats<", list);
+			string edit = Regex.Match(System.Net.WebUtility.HtmlDecode(list), "\\$(edit\\d+)'[^>]*>Paper boats<").Groups[1].Value;
+			Click(browser, edit);
+			Click(browser, "EditCnt$save");
+			Assert.Matches(">(\r?\n)?Text of X</textarea>", Click(browser, edit).Html);
 			Assert.Equal("Paper boats", this.host.Run(typeof(AdminTests), nameof(AdminTests.EventTitles), new DateTime(2041, 3, 5), new DateTime(2041, 3, 6)));
 		}
 

@@ -195,7 +195,7 @@ namespace Telerik.Events.Tests
 			return this.Follow();
 		}
 
-		/// <summary>Posts the page's form with its hidden fields, the given fields and a control's event.</summary>
+		/// <summary>Posts the page's form with its hidden, text, text area and list fields, the given fields and a control's event.</summary>
 		public Response Post(IDictionary<string, string> fields, string eventTarget = null)
 		{
 			var values = new Dictionary<string, string>();
@@ -203,6 +203,13 @@ namespace Telerik.Events.Tests
 				values[Attr(m.Value, "name")] = WebUtility.HtmlDecode(Attr(m.Value, "value"));
 			foreach (Match m in Regex.Matches(this.Last.Html, "<input[^>]*type=\"text\"[^>]*>"))
 				values[Attr(m.Value, "name")] = WebUtility.HtmlDecode(Attr(m.Value, "value"));
+			foreach (Match m in Regex.Matches(this.Last.Html, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>(?:\r?\n)?(.*?)</textarea>", RegexOptions.Singleline))
+				values[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value);
+			foreach (Match m in Regex.Matches(this.Last.Html, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+			{
+				Match option = Regex.Match(m.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
+				values[m.Groups[1].Value] = WebUtility.HtmlDecode((option.Success ? option : Regex.Match(m.Groups[2].Value, "value=\"([^\"]*)\"")).Groups[1].Value);
+			}
 			if (eventTarget != null)
 				values["__EVENTTARGET"] = eventTarget;
 			foreach (var pair in fields)

@@ -628,6 +628,15 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 				get { return this.Text; }
 				set { this.Text = value; }
 			}
+
+			/// <summary>Renders without the panel's indent, which the browser would keep in the text.</summary>
+			protected override void Render(HtmlTextWriter writer)
+			{
+				int indent = writer.Indent;
+				writer.Indent = 0;
+				base.Render(writer);
+				writer.Indent = indent;
+			}
 		}
 
 		/// <summary>The form that edits one item.</summary>

@@ -25,7 +25,7 @@
 			</li>
 			<li>
 				<label>Category</label>
-				<asp:TextBox ID="Category" runat="server" Columns="40" />
+				<asp:DropDownList ID="Category" runat="server" />
 			</li>
 			<li>
 				<label>Tags (separated by commas)</label>
