@@ -26,6 +26,8 @@ namespace Telerik.Events.Tests
 			string group = Regex.Match(html, "name=\"([^\"]*frequency)\"").Groups[1].Value;
 			html = browser.Post(new Dictionary<string, string> { { group, "dailyFrequency" }, { browser.NameOf("apply"), "Apply" } }).Html;
 			Assert.Contains("Rule: FREQ=DAILY", html);
+			Assert.Contains("Every day", html);
+			Assert.DoesNotContain("Every week", html);
 		}
 	}
 }

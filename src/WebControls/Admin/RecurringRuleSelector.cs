@@ -199,6 +199,17 @@ namespace Telerik.Events.WebControls.Admin
             this.Controls.Add(this.container);
         }
 
+        /// <summary>
+        /// On a post back the children are bound before the posted frequency is loaded, so the
+        /// rule is taken from the checked frequency again and its pattern shown before rendering.
+        /// </summary>
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            this.SetSelectedRecurringRule();
+            this.BindRecurringIntervals();
+        }
+
         #endregion
 
         #region Private methods
