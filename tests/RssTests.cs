@@ -103,8 +103,10 @@ namespace Telerik.Events.Tests
 				{ browser.NameOf("categoriesList$1"), "B" },
 				{ browser.NameOf("syndicationType"), "Summary" },
 				{ browser.NameOf("summaryLength"), "25" },
+				{ browser.NameOf("singleEventsUrl"), "Default.aspx" },
 				{ "save", "Save" },
 			}).Html;
+			Assert.Matches("<input(?=[^>]*name=\"[^\"]*\\$value\")[^>]*value=\"Default.aspx\"", OldPanelTests.Click(browser, "selectSingleEventsUrl").Html);
 			Assert.Equal("A;B", this.host.Run(typeof(RssTests), nameof(SavedFilter)));
 			Assert.Equal(new[] { true, true, true, false }, new[] { "chooseCategories", "A", "B", "C" }.Select(v => IsChecked(html, v)));
 			Assert.Contains("<option selected=\"selected\" value=\"Summary\">", html);

@@ -469,9 +469,9 @@ namespace Telerik.Events.WebControls.Rss
         {
             string controlName = (string)e.CommandArgument;
             PropertyDescriptor propertyDescriptor = Properties.Find(controlName, false);
-            // The converter turns this whole control into a string that the editor dialog uses as
-            // its initial value.
-            string sValue = propertyDescriptor.Converter.ConvertToInvariantString(this);
+            // The converter turns the value of the named property into the string that the editor
+            // dialog uses as its initial value.
+            string sValue = propertyDescriptor.Converter.ConvertToInvariantString(propertyDescriptor.GetValue(this));
             editorDialog.Show(controlName, e.CommandName, sValue, this);
         }
 
