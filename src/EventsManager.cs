@@ -245,17 +245,18 @@ namespace Telerik.Events
 			get
 			{
 				// The roots are built lazily and held for the process; the check is not locked, so
-				// two first calls at once may each build a dictionary.
+				// two first calls at once may each build a dictionary. Each builds its own and sets
+				// the field only once it is filled.
 				if (securityRoots == null)
 				{
-					securityRoots = new Dictionary<string, ISecured>(ContentManager.Providers.Count);
+					Dictionary<string, ISecured> roots = new Dictionary<string, ISecured>(ContentManager.Providers.Count);
 					foreach (string key in contentSettings.Keys)
 					{
 						// Every configured content provider must also exist in
-						// ContentManager.Providers, or this indexer fails and the roots are left
-						// half built.
-						securityRoots.Add(key, (ISecured)ContentManager.Providers[key].Permissions);
+						// ContentManager.Providers, or this indexer fails and no roots are set.
+						roots.Add(key, (ISecured)ContentManager.Providers[key].Permissions);
 					}
+					securityRoots = roots;
 				}
 				return securityRoots;
 			}

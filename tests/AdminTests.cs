@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Resources;
 using System.Text.RegularExpressions;
@@ -89,6 +90,56 @@ namespace Telerik.Events.Tests
 			html = CreateEvent(browser, "Expired", "2036-01-01 10:00", "2036-01-01 12:00", "2099-06-01").Html;
 			Assert.Contains(Message("PublicationDateSmallerThanExpirationDate"), html);
 			Assert.Equal("", this.host.Run(typeof(AdminTests), nameof(EventTitles), new DateTime(2036, 1, 1), new DateTime(2036, 1, 3)));
+		}
+	}
+
+	/// <summary>
+	/// The admin panels with site templates that leave out optional controls. Each template is
+	/// written before the site first compiles it, as the site sees a later change only after a while.
+	/// </summary>
+	public class AdminTemplateTests : IClassFixture<SiteFixture>
+	{
+		private readonly WebSite site;
+
+		public AdminTemplateTests(SiteFixture fixture)
+		{
+			this.site = fixture.Site;
+		}
+
+		[Fact]
+		public void NewEventFormWorksWithoutTheOptionalStateRowAndPublishingPickers()
+		{
+			string name = "Telerik.Events.Resources.ControlTemplates.Backend.EventsItemNew.ascx";
+			string template = new StreamReader(typeof(EventsModule).Assembly.GetManifestResourceStream(name)).ReadToEnd().Replace("<li id=\"liState\" runat=\"server\">", "<li>");
+			Directory.CreateDirectory(Path.Combine(this.site.Directory, "App_Templates"));
+			File.WriteAllText(Path.Combine(this.site.Directory, "App_Templates", name), Regex.Replace(template, "<telerik:RadDatePicker ID=\"(Publication|Expiration)_Date\" runat=\"server\" />", ""));
+			var browser = new Browser(this.site.Host);
+			Assert.Equal(200, browser.Get("/Admin.aspx?view=EventsItemsView/EventsItemNew").Status);
+			browser.Post(new Dictionary<string, string>
+			{
+				{ browser.NameOf("Title"), "Sea swim" },
+				{ browser.NameOf("Event_Start$dateInput"), "2037-07-01 08:00" },
+				{ browser.NameOf("Event_End$dateInput"), "2037-07-01 09:00" },
+				{ browser.NameOf("saveButton"), "Save" },
+			});
+			Assert.Equal("Sea swim", this.site.Host.Run(typeof(AdminTests), nameof(AdminTests.EventTitles), new DateTime(2037, 7, 1), new DateTime(2037, 7, 2)));
+		}
+
+		[Fact]
+		public void OldPanelCommandsWorkWithTheBuiltInTemplateAndWithAButton()
+		{
+			string path = Path.Combine(this.site.Directory, "Templates", "EventsCommandPanel.ascx");
+			string template = File.ReadAllText(path);
+			// Without the site's file the built-in template is used, which has no categories or tags buttons.
+			File.Delete(path);
+			var browser = new Browser(this.site.Host);
+			browser.Get("/OldAdmin.aspx");
+			Assert.Contains("<li>View: allowed</li>", OldPanelTests.Click(browser, "permissionViewButton").Html);
+
+			File.WriteAllText(path, template.Replace("asp:LinkButton ID=\"tagsView\"", "asp:Button ID=\"tagsView\""));
+			this.site.Host.Run(typeof(OldPanelTests), nameof(OldPanelTests.Save), "Kite fair", DateTime.Today, DateTime.Today.AddHours(2), "kites");
+			browser.Get("/OldAdmin.aspx");
+			Assert.Contains("<li>kites (1)</li>", browser.Post(new Dictionary<string, string> { { browser.NameOf("tagsView"), "Tags" } }).Html);
 		}
 	}
 }

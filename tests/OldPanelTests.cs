@@ -27,11 +27,11 @@ namespace Telerik.Events.Tests
 			return browser.Post(fields, target);
 		}
 
-		/// <summary>Saves an event; returns the event's ID.</summary>
-		public static string Save(string title, DateTime start, DateTime end)
+		/// <summary>Saves an event with a tag or none; returns the event's ID.</summary>
+		public static string Save(string title, DateTime start, DateTime end, string tag)
 		{
 			var manager = new EventsManager("Events");
-			return manager.GetEventByContentId(EventsDataTests.SaveEvent(manager, title, start, end).ID).ID.ToString();
+			return manager.GetEventByContentId(EventsDataTests.SaveEvent(manager, title, start, end, tag).ID).ID.ToString();
 		}
 
 		[Fact]
@@ -62,8 +62,8 @@ namespace Telerik.Events.Tests
 		public void CalendarShowsAnEventReschedulesItAndSearches()
 		{
 			DateTime day = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 10, 9, 0, 0);
-			string id = (string)this.host.Run(typeof(OldPanelTests), nameof(Save), "Kite day", day, day.AddHours(2));
-			this.host.Run(typeof(OldPanelTests), nameof(Save), "Tango night", day.AddDays(2), day.AddDays(2).AddHours(2));
+			string id = (string)this.host.Run(typeof(OldPanelTests), nameof(Save), "Kite day", day, day.AddHours(2), null);
+			this.host.Run(typeof(OldPanelTests), nameof(Save), "Tango night", day.AddDays(2), day.AddDays(2).AddHours(2), null);
 			var browser = new Browser(this.host);
 			browser.Get("/OldAdmin.aspx");
 			Assert.Contains("title=\"Kite day\"", Click(browser, "eventsTabStrip", "1").Html);
@@ -78,6 +78,7 @@ namespace Telerik.Events.Tests
 			Assert.Contains(">Kite day<", html);
 			Assert.DoesNotContain("Tango night", html);
 		}
+
 	}
 
 	/// <summary>The old panel's map settings; saving rewrites the site's Web.config, which restarts the site.</summary>

@@ -122,6 +122,10 @@ namespace Telerik.Events.Tests
 			}).Html;
 			Assert.Equal("", this.host.Run(typeof(RssTests), nameof(SavedFilter)));
 			Assert.Contains("Events in the feed: " + AdminTests.Message("AllEvents"), html);
+
+			// A summary length that is not a number is saved as the default length.
+			html = browser.Post(new Dictionary<string, string> { { browser.NameOf("eventsFilter"), "allEvents" }, { browser.NameOf("syndicationType"), "Summary" }, { browser.NameOf("summaryLength"), "many" }, { "save", "Save" } }).Html;
+			Assert.Contains("Summary length (words): 100", html);
 		}
 	}
 }

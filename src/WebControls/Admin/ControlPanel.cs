@@ -521,10 +521,9 @@ namespace Telerik.Events.WebControls.Admin
             }
             if (this.isWorkingWithEventsScheduler && this.Mode == Telerik.Cms.Engine.WebControls.Admin.ControlPanel.Modes.Explore)
             {
-                // As written this condition is true for every mode except GeomappingSettings, so
-                // only the settings page (not the settings dialog) keeps its mode while the
-                // scheduler flag is set in Explore.
-                if (this.eventsMode != EventsDisplayMode.GeomappingSettings || this.eventsMode == EventsDisplayMode.GeomappingSettingsDialog)
+                // Both the settings page and the settings dialog keep their mode while the
+                // scheduler flag is set in Explore; every other mode shows the scheduler.
+                if (this.eventsMode != EventsDisplayMode.GeomappingSettings && this.eventsMode != EventsDisplayMode.GeomappingSettingsDialog)
                 {
                     this.eventsMode = EventsDisplayMode.EventsScheduler;
                 }

@@ -112,7 +112,7 @@ namespace Telerik.Events.WebControls.Admin
 			// user may view; returns an empty string when none is viewable.
 			GlobalPermission gpc = new GlobalPermission((GlobalPermissions) EventsManager.SecurityRoots[ConfigHelper.Handler.DefaultContentProvider], CrudRights.View);
 			if (gpc.CheckDemand())
-				return ConfigHelper.Handler.DefaultProvider;
+				return ConfigHelper.Handler.DefaultContentProvider;
 			else
 			{
 				foreach (GenericContentElement provider in ConfigHelper.Handler.GenericContentProviders)
@@ -327,11 +327,17 @@ namespace Telerik.Events.WebControls.Admin
 			container.ContentViewButton.CommandName = "ContentView";
 			container.ContentViewButton.Command += button_Command;
 
-			container.CategoriesViewButton.CommandName = "CategoriesView";
-			container.CategoriesViewButton.Command += button_Command;
+			if (container.CategoriesViewButton != null)
+			{
+				container.CategoriesViewButton.CommandName = "CategoriesView";
+				container.CategoriesViewButton.Command += button_Command;
+			}
 
-			container.TagsViewButton.CommandName = "TagsView";
-			container.TagsViewButton.Command += button_Command;
+			if (container.TagsViewButton != null)
+			{
+				container.TagsViewButton.CommandName = "TagsView";
+				container.TagsViewButton.Command += button_Command;
+			}
 
 			if (container.GeomappingSettingsViewButton != null)
 			{ container.GeomappingSettingsViewButton.CommandName = "GeomappingSettingsView";
@@ -408,7 +414,7 @@ namespace Telerik.Events.WebControls.Admin
 				{
 					LinkButton lnk = (System.Web.UI.WebControls.LinkButton)control;
 
-					if (lnk.ID == (sender as LinkButton).ID)
+					if (lnk.ID == ((Control)sender).ID)
 					{
 						lnk.CssClass = "sel";
 					}

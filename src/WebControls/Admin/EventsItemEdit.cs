@@ -114,8 +114,8 @@ namespace Telerik.Events.WebControls.Admin
         {
             get
             {
-                // Optional lookup: GetScript reads LiState.ClientID without a null check, so a
-                // template without "liState" breaks rendering here.
+                // Optional lookup: without "liState" in the template, GetScript names no state
+                // row and the script leaves the page as it is.
                 return Container.GetControl<HtmlGenericControl>("liState", false, TraverseMethod.DepthFirst);
             }
         }
@@ -314,13 +314,14 @@ namespace Telerik.Events.WebControls.Admin
         /// </summary>
         protected override void SaveContent()
         {
-            // Unlike the pre-render checks, this assumes both event pickers exist.
+            // Unlike the pre-render checks, this assumes both event pickers exist; the optional
+            // publication and expiry pickers are compared only when the template has both.
             if (EventStart.DateInput.SelectedDate >= EventEnd.DateInput.SelectedDate)
             {
                 MessageCtrl.Message = Messages.EventStartSmallerThanEventEnd;
                 MessageCtrl.Mode = MessageMode.Error;
             }
-            else if (PublicationDate.DateInput.SelectedDate >= ExpirationDate.SelectedDate)
+            else if (PublicationDate != null && ExpirationDate != null && PublicationDate.DateInput.SelectedDate >= ExpirationDate.SelectedDate)
             {
                 MessageCtrl.Message = Messages.PublicationDateSmallerThanExpirationDate;
                 MessageCtrl.Mode = MessageMode.Error;
@@ -342,7 +343,7 @@ namespace Telerik.Events.WebControls.Admin
             string script = "function showState()"+
                             "{" +
                             "var country = document.getElementById('"+ Country.ClientID + "');" +
-                            "var state = document.getElementById('" + LiState.ClientID + "');" +
+                            "var state = document.getElementById('" + (LiState == null ? String.Empty : LiState.ClientID) + "');" +
                             "if(country && state) " +
                             "{" +
                             "if(country.value == '' || country.value == 'USA') " +

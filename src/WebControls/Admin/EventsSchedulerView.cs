@@ -311,13 +311,14 @@ namespace Telerik.Events.WebControls.Admin
 
 		/// <summary>
 		/// The parameters added at initialisation hold the values of from and to at that moment,
-		/// MinValue and MaxValue on a first request. They are replaced here on every select so that
-		/// the range set by navigation is used.
+		/// MinValue and MaxValue on a first request. Their values are already merged into the input
+		/// parameters when this runs, so those are replaced here on every select so that the range
+		/// set by navigation is used.
 		/// </summary>
 		private void dataSource_Selecting(object sender, ObjectDataSourceSelectingEventArgs e)
 		{
-			((ObjectDataSourceView)sender).SelectParameters["from"] = new Parameter("from", TypeCode.DateTime, from.ToString());
-			((ObjectDataSourceView)sender).SelectParameters["to"] = new Parameter("to", TypeCode.DateTime, to.ToString());
+			e.InputParameters["from"] = from;
+			e.InputParameters["to"] = to;
 		}
 
 		private void dataSource_Deleted(object sender, ObjectDataSourceStatusEventArgs e)
@@ -393,6 +394,9 @@ namespace Telerik.Events.WebControls.Admin
 		private void EventsScheduler_AppointmentUpdate(object sender, Telerik.Web.UI.AppointmentUpdateEventArgs e)
 		{
 			IEvent eventToSave = EventsManager.GetEvent(new Guid(e.Appointment.ID.ToString()));
+			// Create rights allow editing at scheduler level, so the item's own Modify right is
+			// demanded before its dates are saved.
+			EventsManager.GetPermission(eventToSave.ContentItem, CrudRights.Modify).Demand();
 			DateTime newStart, newEnd;
 			// Rebuilding from the parts drops milliseconds and gives a Kind of Unspecified, so
 			// 10:15:30.250 is stored as 10:15:30.
@@ -419,6 +423,9 @@ namespace Telerik.Events.WebControls.Admin
 			// status. That event raises the success message with this title, so this handler must
 			// run before the delete.
 			deleteEventTitle = e.Appointment.Subject;
+			// The item's own Delete right is demanded, as create rights allow delete at scheduler
+			// level.
+			EventsManager.GetPermission(EventsManager.GetEvent(new Guid(e.Appointment.ID.ToString())).ContentItem, CrudRights.Delete).Demand();
 		}
 
 		private void EventsScheduler_AppointmentDataBound(object sender, Telerik.Web.UI.SchedulerEventArgs e)

@@ -219,8 +219,9 @@ namespace Telerik.Events.WebControls.Admin
             this.yahooMapsAPIUrl = YahooMapsAPIUrl.Text;
             this.liveMapsAPIUrl = LiveSearchMapsAPIUrl.Text;
 
-            // All five values are saved in one call, and the result only decides which message is
-            // shown. After saving, the fields are not reloaded from ConfigHelper.
+            // All five values are saved in one call, and the result decides which message is
+            // shown, and so whether the dialog returns. After saving, the fields are not reloaded
+            // from ConfigHelper.
             bool saveOperationSuccessful = this.EventsManager.SaveGeomappingSettings(googleMapsAPIKey, googleMapsAPIUrl,
                 yahooMapsAPIKey, yahooMapsAPIUrl, liveMapsAPIUrl);
 
@@ -274,9 +275,9 @@ namespace Telerik.Events.WebControls.Admin
 
                     SaveGeomappingSettings();
                     
-                    // A redirect happens only in dialog mode. Otherwise the page stays put so the
-                    // success or failure message can be seen.
-                    if (!string.IsNullOrEmpty(Page.Request.QueryString[ParameterKey]))
+                    // A redirect happens only in dialog mode and after a successful save. Otherwise
+                    // the page stays put so the success or failure message can be seen.
+                    if (!string.IsNullOrEmpty(Page.Request.QueryString[ParameterKey]) && MessageCtrl.Mode == MessageMode.Success)
     				{
                         NavigateViewCommand(DataItemId);
                     }

@@ -87,7 +87,7 @@ namespace Telerik.Events.WebControls.Admin
         /// Gets or sets the ItemTemplate template.
         /// </summary>
         [PersistenceMode(PersistenceMode.InnerProperty)]
-        [TemplateContainer(typeof(GeomappingEditor))]
+        [TemplateContainer(typeof(RecurringIntervalSelectorContainer))]
         [Browsable(false)]
         [DefaultValue(typeof(ITemplate), "")]
         [Description("Layout template")]

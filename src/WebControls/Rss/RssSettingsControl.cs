@@ -387,6 +387,10 @@ namespace Telerik.Events.WebControls.Rss
                 SyndicationType.SelectedValue = settings["SyndicationType"];
                 // Setting ProviderName here keeps ViewState in step with the selected list item.
                 ProviderNameList.SelectedValue = ProviderName = settings["ProviderName"];
+                // The categories were filled from the provider before it was set, so a manager
+                // for the saved provider fills them again before its selections are applied.
+                manager = new EventsManager(ProviderName);
+                FillCategoryList();
                 SingleEventsUrlText.Text = settings["ItemUrl"];
                 ItemsCount.Text = settings["ItemCount"];
 
@@ -552,7 +556,13 @@ namespace Telerik.Events.WebControls.Rss
             if (type == Telerik.Rss.SyndicationType.Full)
                 sumSettings = new SummarySettings();
             else if(type == Telerik.Rss.SyndicationType.Summary)
-                sumSettings = new SummarySettings(SummarySettings.SummaryMode.Count, int.Parse(SummaryLength.Text), false);
+            {
+                // A length that is not a number is saved as the default count.
+                int summaryLength;
+                if (!int.TryParse(SummaryLength.Text, out summaryLength))
+                    summaryLength = SummarySettings.Default.Count;
+                sumSettings = new SummarySettings(SummarySettings.SummaryMode.Count, summaryLength, false);
+            }
             else 
                 sumSettings = new SummarySettings("Title");
             settings["SummarySettings"] = sumSettings.ToString();
