@@ -78,7 +78,6 @@ namespace Telerik.Events.Tests
 			Assert.Contains(">Kite day<", html);
 			Assert.DoesNotContain("Tango night", html);
 		}
-
 	}
 
 	/// <summary>The old panel's map settings; saving rewrites the site's Web.config, which restarts the site.</summary>
