@@ -176,10 +176,10 @@ namespace Telerik.Events.WebControls
         {
             get
             {
-                string keyOverrided = (string)this.ViewState["TagKey"];
-                if (keyOverrided != null)
+                string overriddenKey = (string)this.ViewState["TagKey"];
+                if (overriddenKey != null)
                 {
-                    return keyOverrided;
+                    return overriddenKey;
                 }
                 // With no override, the key comes from the provider's manager. A new manager is
                 // created on each read.
@@ -197,10 +197,10 @@ namespace Telerik.Events.WebControls
         {
             get
             {
-                string keyOverrided = (string)this.ViewState["CategoryKey"];
-                if (keyOverrided != null)
+                string overriddenKey = (string)this.ViewState["CategoryKey"];
+                if (overriddenKey != null)
                 {
-                    return keyOverrided;
+                    return overriddenKey;
                 }
                 return new EventsManager(ProviderName).EventCategoryKey;
             }
@@ -215,10 +215,10 @@ namespace Telerik.Events.WebControls
         {
             get
             {
-                string keyOverrided = (string)this.ViewState["ContentItemKey"];
-                if (keyOverrided != null)
+                string overriddenKey = (string)this.ViewState["ContentItemKey"];
+                if (overriddenKey != null)
                 {
-                    return keyOverrided;
+                    return overriddenKey;
                 }
                 return new EventsManager(ProviderName).EventItemKey;
             }
@@ -233,10 +233,10 @@ namespace Telerik.Events.WebControls
         {
             get
             {
-                string keyOverrided = (string)this.ViewState["ContentProviderKey"];
-                if (keyOverrided != null)
+                string overriddenKey = (string)this.ViewState["ContentProviderKey"];
+                if (overriddenKey != null)
                 {
-                    return keyOverrided;
+                    return overriddenKey;
                 }
                 return new EventsManager(ProviderName).EventProviderKey;
             }
@@ -252,10 +252,10 @@ namespace Telerik.Events.WebControls
         {
             get
             {
-                string keyOverrided = (string)this.ViewState["PageKey"];
-                if (keyOverrided != null)
+                string overriddenKey = (string)this.ViewState["PageKey"];
+                if (overriddenKey != null)
                 {
-                    return keyOverrided;
+                    return overriddenKey;
                 }
                 return new EventsManager(ProviderName).EventPageKey;
             }

@@ -594,9 +594,9 @@ namespace Telerik.Events.WebControls
             // The flag is derived from which statements are present. If neither end-field
             // statement is in the filter, it reports true.
             bool endFieldNowAndlessThan = builder.FilterContainsStatement(new ContentFilterStatement(endField, "#now", ContentFilter.Condition.GreaterOrEqual, ContentFilter.JoinType.And));
-            bool endFieldNowAndGreatherThan = builder.FilterContainsStatement(new ContentFilterStatement(endField, "#now", ContentFilter.Condition.GreaterThan, ContentFilter.JoinType.And));
+            bool endFieldNowAndGreaterThan = builder.FilterContainsStatement(new ContentFilterStatement(endField, "#now", ContentFilter.Condition.GreaterThan, ContentFilter.JoinType.And));
             //true only if both conditions are false
-            bool result = !endFieldNowAndlessThan && !endFieldNowAndGreatherThan;
+            bool result = !endFieldNowAndlessThan && !endFieldNowAndGreaterThan;
             return result;
         }
         /// <summary>

@@ -475,17 +475,17 @@ namespace Telerik.Events.WebControls.Admin
                     // an invalid type instead of a result count.
                     if (filter.Length > 0)
                     {
-                        this.eventsSchedulerContainer.SerachField.SelectedValue = filter[0].Key;
+                        this.eventsSchedulerContainer.SearchField.SelectedValue = filter[0].Key;
                         this.eventsSchedulerContainer.SearchWords.Text = filter[0].Value.ToString();
                         this.eventsSchedulerContainer.Title.Text = String.Format(Messages.SearchQueryResult,
-                            this.eventsSchedulerContainer.SerachField.Text,
+                            this.eventsSchedulerContainer.SearchField.Text,
                             this.eventsSchedulerContainer.SearchWords.Text,
                             count
                             );
                     }
                     else
                     {
-                        this.eventsSchedulerContainer.Title.Text = String.Format(Messages.NoValidType, this.eventsSchedulerContainer.SerachField.Text);
+                        this.eventsSchedulerContainer.Title.Text = String.Format(Messages.NoValidType, this.eventsSchedulerContainer.SearchField.Text);
                     }
                 }
 
@@ -645,7 +645,7 @@ namespace Telerik.Events.WebControls.Admin
 
             if (this.eventsSchedulerContainer.CanSearch)
             {
-                ListControl filterControl = this.eventsSchedulerContainer.SerachField;
+                ListControl filterControl = this.eventsSchedulerContainer.SearchField;
                 // The search field list is filled only when the template left it empty, which lets
                 // a template supply its own search fields.
                 if (filterControl.Items.Count == 0)
@@ -1017,9 +1017,9 @@ namespace Telerik.Events.WebControls.Admin
         /// <summary>
         /// Handles the TabClick event of the eventsTabStrip control.
         /// </summary>
-        /// <param name="sended">The source of the event.</param>
+        /// <param name="sender">The source of the event.</param>
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
-        private void EventsTabStrip_TabClick(object sended, EventArgs e)
+        private void EventsTabStrip_TabClick(object sender, EventArgs e)
         {
             if (this.eventsMode == EventsDisplayMode.EventsScheduler)
             {
@@ -1110,7 +1110,7 @@ namespace Telerik.Events.WebControls.Admin
                     break;
 
                 case "SearchFromScheduler":
-                    ListControl filterControl = this.eventsSchedulerContainer.SerachField;
+                    ListControl filterControl = this.eventsSchedulerContainer.SearchField;
                     if (filterControl != null && this.eventsSchedulerContainer.SearchWords != null && this.eventsSchedulerContainer.SearchWords.Text.Length > 0)
                     {
                         // The expression is built as "key op words": text types use " ~ ", e.g.
@@ -1624,7 +1624,7 @@ namespace Telerik.Events.WebControls.Admin
             #region Fields 
 
             private bool optionalLoaded;
-            private RadCalendar eventsSchedulerDataSelector;
+            private RadCalendar eventsSchedulerDateSelector;
             private RadScheduler eventsScheduler;
             private MessageControl messageCtrl;
             private RadTabStrip eventsTabStrip;
@@ -1651,17 +1651,17 @@ namespace Telerik.Events.WebControls.Admin
             #region Properties (10) 
 
             /// <summary>
-            /// Gets the eventsSchedulerDataSelector.
+            /// Gets the eventsSchedulerDateSelector.
             /// </summary>
             public RadCalendar EventsSchedulerDateSelector
             {
                 get
                 {
-                    if (this.eventsSchedulerDataSelector == null)
+                    if (this.eventsSchedulerDateSelector == null)
                     {
-                        this.eventsSchedulerDataSelector = (RadCalendar)base.FindRequiredControl<Control>("eventsSchedulerDateSelector");
+                        this.eventsSchedulerDateSelector = (RadCalendar)base.FindRequiredControl<Control>("eventsSchedulerDateSelector");
                     }
-                    return this.eventsSchedulerDataSelector;
+                    return this.eventsSchedulerDateSelector;
                 }
             }
 
@@ -1728,7 +1728,7 @@ namespace Telerik.Events.WebControls.Admin
             /// <summary>
             /// Gets the searchField.
             /// </summary>
-            public ListControl SerachField
+            public ListControl SearchField
             {
                 get
                 {

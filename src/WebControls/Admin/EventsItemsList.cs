@@ -68,16 +68,16 @@ namespace Telerik.Events.WebControls.Admin
         /// <summary>
         /// Cached on first read; "{#ID#}" is a placeholder to be replaced with each row's item ID.
         /// </summary>
-        private string itmeViewUrl = null;
+        private string itemViewUrl = null;
         public override string ItemViewUrl
         {
             get
             {
-                if(itmeViewUrl == null)
+                if(itemViewUrl == null)
                 {
-                    itmeViewUrl = CreateHostViewCommand<EventsItemPreview>("{#ID#}");
+                    itemViewUrl = CreateHostViewCommand<EventsItemPreview>("{#ID#}");
                 }
-                return itmeViewUrl;
+                return itemViewUrl;
             }
         }
 
