@@ -15,9 +15,9 @@ var TimeSelector = (function () {
 	}
 
 	return {
-		Create: function (p, c, f) {
-			if (!groupOf(p))
-				groups.push([p, c, f]);
+		Create: function (pastId, currentId, futureId) {
+			if (!groupOf(pastId))
+				groups.push([pastId, currentId, futureId]);
 		},
 
 		// Ticks the clicked box back if it was the last ticked box of its selector.

@@ -57,12 +57,12 @@ namespace Telerik.Events.Rss
 			settings["SortExpr"] = "Publication_Date DESC";
 			base.Initialize(settings);
 
-			var pubDate = EventsManager.ContentSettings[ProviderName].PublicationDateField;
-			var expDate = EventsManager.ContentSettings[ProviderName].ExpirationDateField;
+			var publicationDateField = EventsManager.ContentSettings[ProviderName].PublicationDateField;
+			var expirationDateField = EventsManager.ContentSettings[ProviderName].ExpirationDateField;
 			// Only items already published and not yet expired reach the feed: publication date at
 			// or before now, expiration date strictly after now.
-			FilterBuilder.AddFilter(new MetaSearchInfo(MetaValueTypes.SmartDateTime, pubDate, "#now", SearchCondition.LessOrEqual));
-			FilterBuilder.AddFilter(new MetaSearchInfo(MetaValueTypes.SmartDateTime, expDate, "#now", SearchCondition.GreaterThan));
+			FilterBuilder.AddFilter(new MetaSearchInfo(MetaValueTypes.SmartDateTime, publicationDateField, "#now", SearchCondition.LessOrEqual));
+			FilterBuilder.AddFilter(new MetaSearchInfo(MetaValueTypes.SmartDateTime, expirationDateField, "#now", SearchCondition.GreaterThan));
 			// KeyFilterExpression is a semicolon-separated list of category keys; each key adds
 			// its own Category taxon filter, and an empty or null expression adds none.
 			if (!String.IsNullOrEmpty(KeyFilterExpression))

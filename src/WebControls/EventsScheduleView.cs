@@ -419,7 +419,7 @@ namespace Telerik.Events.WebControls
         /// </summary>
         protected virtual string GetItemUrl(IContent contentItem, string singleItemUrl)
         {
-            string urlIndicator = string.Empty;
+            string querySeparator = string.Empty;
             string returnUrl = string.Empty;
             string path = singleItemUrl;
 
@@ -429,7 +429,7 @@ namespace Telerik.Events.WebControls
                 path = CmsContext.CurrentUrl.Path;
             else
             {
-                urlIndicator = "&";
+                querySeparator = "&";
                 // An incoming ReturnURL is passed on unchanged rather than replaced by this page's
                 // address. This lets a chain of detail pages still lead back to the first listing.
                 returnUrl = string.IsNullOrEmpty(this.Context.Request.QueryString["ReturnURL"]) ?
@@ -450,32 +450,32 @@ namespace Telerik.Events.WebControls
                         path = path.Substring(0, i);
                 }
 
-                path = path + "?" + "CntProv" + "=" + contentItem.ProviderName + "&" + "CntItem" + "=" + contentItem.ID + urlIndicator + returnUrl;
+                path = path + "?" + "CntProv" + "=" + contentItem.ProviderName + "&" + "CntItem" + "=" + contentItem.ID + querySeparator + returnUrl;
             }
             else
             {
-                string queryString = contentItem.Url + this.eventsManager.Content.Provider.ContentExtension;
+                string itemUrl = contentItem.Url + this.eventsManager.Content.Provider.ContentExtension;
 
                 // The provider can add a short formatted query string after the item URL. When it
                 // does, ReturnURL joins that string with "&".
                 if (this.eventsManager.Content.Provider.UrlFormatQueryStringIndex != -1)
                 {
-                    queryString += "?" +
+                    itemUrl += "?" +
                         ContentUrlRewriterService.FormatURL(contentItem, this.eventsManager.Content.Provider, ContentUrlRewriterService.FormatOptions.Short);
                 }
                 else
                 {
                     // No query string has been started yet, so the ReturnURL has to open one with
                     // "?" instead of "&".
-                    if (urlIndicator.Length > 0)
-                        urlIndicator = "?";
+                    if (querySeparator.Length > 0)
+                        querySeparator = "?";
                 }
 
                 // A URL that does not start with "~" is taken as relative to the detail page. The
                 // page's extension or query string is removed, and the item URL is appended to it.
                 // For example, "/events/detail.aspx" with item URL "/my-event" and extension
                 // ".aspx" gives "/events/detail/my-event.aspx".
-                if (!queryString.StartsWith("~"))
+                if (!itemUrl.StartsWith("~"))
                 {
                     if (path != null)
                     {
@@ -490,10 +490,10 @@ namespace Telerik.Events.WebControls
                         }
                     }
 
-                    queryString = VirtualPathUtility.RemoveTrailingSlash(path) + queryString;
+                    itemUrl = VirtualPathUtility.RemoveTrailingSlash(path) + itemUrl;
                 }
 
-                path = queryString + urlIndicator + returnUrl;
+                path = itemUrl + querySeparator + returnUrl;
             }
 
             // The final path is passed through the language URL service when there is one, so the

@@ -403,8 +403,8 @@ namespace Telerik.Events.WebControls
 
             // This is parsed for every item, and the geo fields hold only the last item parsed, so
             // DrawMap must run right after it.
-            bool hasEventData = TryParseGeomappingData(contentItem);
-            if (hasEventData && mapPanel != null)
+            bool hasGeomappingData = TryParseGeomappingData(contentItem);
+            if (hasGeomappingData && mapPanel != null)
             {
                 DrawMap(contentItem.ID, mapPanel);
             }
@@ -413,8 +413,8 @@ namespace Telerik.Events.WebControls
         {
             base.SetItemContent(itemContainer, contentItem);
             Panel mapPanel = (Panel)FindContentViewControl("mapPanel", itemContainer);
-            bool hasEventData = TryParseGeomappingData(contentItem);
-            if (hasEventData && mapPanel != null)
+            bool hasGeomappingData = TryParseGeomappingData(contentItem);
+            if (hasGeomappingData && mapPanel != null)
             {
                 DrawMap(contentItem.ID, mapPanel);
             }
@@ -495,13 +495,13 @@ namespace Telerik.Events.WebControls
                 mapPanel.Style["position"] = "relative";
                 // The key joins the item ID and this control's ClientID, so one item can have a
                 // map in several views but only one per view.
-                string mapInvokeScript = "geo" + cntId.ToString() + this.ClientID;
-                if (this.Page != null && !this.Page.ClientScript.IsStartupScriptRegistered(typeof(EventsView), mapInvokeScript))
+                string mapScriptKey = "geo" + cntId.ToString() + this.ClientID;
+                if (this.Page != null && !this.Page.ClientScript.IsStartupScriptRegistered(typeof(EventsView), mapScriptKey))
                 {
                     // Marks panels that got a startup script; a panel whose key was already
                     // registered gets the size styles but no script.
                     mapPanel.CssClass += " sf_registered";
-                    this.Page.ClientScript.RegisterStartupScript(typeof(EventsView), mapInvokeScript, String.Format("EventsView.Create('{0}', '{1}', '{2}', '{3}', '{4}', '{5}', '{6}', '{7}');", this.ClientID, mapPanel.ClientID, (int)this.selectedGeomappingService, this.geoLatitude, this.geoLongitude, this.ShowLocationPin, this.AllowMapDragging, this.DefaultZoomLevel), true);
+                    this.Page.ClientScript.RegisterStartupScript(typeof(EventsView), mapScriptKey, String.Format("EventsView.Create('{0}', '{1}', '{2}', '{3}', '{4}', '{5}', '{6}', '{7}');", this.ClientID, mapPanel.ClientID, (int)this.selectedGeomappingService, this.geoLatitude, this.geoLongitude, this.ShowLocationPin, this.AllowMapDragging, this.DefaultZoomLevel), true);
                 }
                 this.mapCount++;
             }
@@ -593,10 +593,10 @@ namespace Telerik.Events.WebControls
             ContentFilterBuilder builder = new ContentFilterBuilder(this);
             // The flag is derived from which statements are present. If neither end-field
             // statement is in the filter, it reports true.
-            bool endFieldNowAndlessThan = builder.FilterContainsStatement(new ContentFilterStatement(endField, "#now", ContentFilter.Condition.GreaterOrEqual, ContentFilter.JoinType.And));
+            bool endFieldNowAndGreaterOrEqual = builder.FilterContainsStatement(new ContentFilterStatement(endField, "#now", ContentFilter.Condition.GreaterOrEqual, ContentFilter.JoinType.And));
             bool endFieldNowAndGreaterThan = builder.FilterContainsStatement(new ContentFilterStatement(endField, "#now", ContentFilter.Condition.GreaterThan, ContentFilter.JoinType.And));
             //true only if both conditions are false
-            bool result = !endFieldNowAndlessThan && !endFieldNowAndGreaterThan;
+            bool result = !endFieldNowAndGreaterOrEqual && !endFieldNowAndGreaterThan;
             return result;
         }
         /// <summary>
@@ -623,10 +623,10 @@ namespace Telerik.Events.WebControls
             string startField = EventsManager.ContentSettings[base.ProviderNameImpl].EventStartField;
             ContentFilterBuilder builder = new ContentFilterBuilder(this);
             // Reports true only when neither start-field statement is present.
-            bool startFieldNowAndLessThan = builder.FilterContainsStatement(new ContentFilterStatement(startField, "#now", ContentFilter.Condition.LessOrEqual, ContentFilter.JoinType.And));
-            bool startFieldNowAndGreaterThan = builder.FilterContainsStatement(new ContentFilterStatement(startField, "#now", ContentFilter.Condition.LessThan, ContentFilter.JoinType.And));
+            bool startFieldNowAndLessOrEqual = builder.FilterContainsStatement(new ContentFilterStatement(startField, "#now", ContentFilter.Condition.LessOrEqual, ContentFilter.JoinType.And));
+            bool startFieldNowAndLessThan = builder.FilterContainsStatement(new ContentFilterStatement(startField, "#now", ContentFilter.Condition.LessThan, ContentFilter.JoinType.And));
             //true only if both conditions are false
-            bool result = !startFieldNowAndLessThan && !startFieldNowAndGreaterThan;
+            bool result = !startFieldNowAndLessOrEqual && !startFieldNowAndLessThan;
             return result;
         }
 

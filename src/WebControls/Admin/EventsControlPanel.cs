@@ -504,7 +504,7 @@ namespace Telerik.Events.WebControls.Admin
 
 			#endregion Constructors
 
-			private bool optionalControls;
+			private bool optionalControlsLoaded;
 			private ListControl providersList;
 			private IButtonControl commentsLink;
 			private Control providersPanel;
@@ -614,14 +614,14 @@ namespace Telerik.Events.WebControls.Admin
 			/// </summary>
 			void LoadOptionalControls()
 			{
-				if (!optionalControls)
+				if (!optionalControlsLoaded)
 				{
 					commentsLink = (IButtonControl)FindControl(typeof(IButtonControl), "commentsLink", false);
 					tagsViewButton = (IButtonControl)FindOptionalControl<Control>("tagsView");
 					categoriesViewButton = (IButtonControl)FindOptionalControl<Control>("categoriesView");
 					geomappingSettingsViewButton = (IButtonControl)FindOptionalControl<Control>("geomappingSettingsView");
 					providersPanel = FindOptionalControl<Control>("providersPanel");
-					optionalControls = true;
+					optionalControlsLoaded = true;
 				}
 			}
 

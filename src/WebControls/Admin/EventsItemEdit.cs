@@ -396,13 +396,13 @@ namespace Telerik.Events.WebControls.Admin
         /// </summary>
         private void GeomappingData_ShowGeomappingSettings(object sender, EventArgs e)
         {
-            Guid desiredView = Guid.Empty;
+            Guid itemId = Guid.Empty;
             if (DataItemId != Guid.Empty)
             {
-                desiredView = DataItemId;
+                itemId = DataItemId;
             }
 
-            NavigateRootViewCommand(desiredView.ToString(), typeof(EventsControlPanel), typeof(GeomappingSettingsView<EventsControlPanel>));
+            NavigateRootViewCommand(itemId.ToString(), typeof(EventsControlPanel), typeof(GeomappingSettingsView<EventsControlPanel>));
         }
         #endregion
     }

@@ -211,21 +211,21 @@ namespace Telerik.Events.WebControls.Admin
 			// chosen date.
 			EventsScheduler.SelectedView = SchedulerViewType.MonthView;
 
-			ObjectDataSource addressesDataSource = new ObjectDataSource();
-			addressesDataSource.ID = "EventsDataSource";
-			addressesDataSource.TypeName = "Telerik.Events.EventsManager";
-			addressesDataSource.SelectMethod = "GetEvents";
-			addressesDataSource.SelectParameters.Add("sortExpression", string.Empty);
-			addressesDataSource.DeleteMethod = "DeleteEvent";
-			addressesDataSource.DeleteParameters.Add("deleteContentItem", TypeCode.Boolean, true.ToString());
-			addressesDataSource.SelectParameters.Add("from", TypeCode.DateTime, from.ToString());
-			addressesDataSource.SelectParameters.Add("to", TypeCode.DateTime, to.ToString());
-			addressesDataSource.Deleted += dataSource_Deleted;
-			addressesDataSource.ObjectCreating += eventsDataSource_ObjectCreating;
-			addressesDataSource.Selecting += dataSource_Selecting;
+			ObjectDataSource eventsDataSource = new ObjectDataSource();
+			eventsDataSource.ID = "EventsDataSource";
+			eventsDataSource.TypeName = "Telerik.Events.EventsManager";
+			eventsDataSource.SelectMethod = "GetEvents";
+			eventsDataSource.SelectParameters.Add("sortExpression", string.Empty);
+			eventsDataSource.DeleteMethod = "DeleteEvent";
+			eventsDataSource.DeleteParameters.Add("deleteContentItem", TypeCode.Boolean, true.ToString());
+			eventsDataSource.SelectParameters.Add("from", TypeCode.DateTime, from.ToString());
+			eventsDataSource.SelectParameters.Add("to", TypeCode.DateTime, to.ToString());
+			eventsDataSource.Deleted += dataSource_Deleted;
+			eventsDataSource.ObjectCreating += eventsDataSource_ObjectCreating;
+			eventsDataSource.Selecting += dataSource_Selecting;
 			EventsManager.FilterExpression = FilterExpression;
 
-			Controls.Add(addressesDataSource);
+			Controls.Add(eventsDataSource);
 
 			GlobalPermission permission = EventsManager.GetPermission();
 			bool create = permission.CheckDemand(CrudRights.Create);
@@ -242,7 +242,7 @@ namespace Telerik.Events.WebControls.Admin
 			EventsSchedulerDateSelector.SelectionChanged += EventsSchedulerDateSelector_SelectionChanged;
 			EventsSchedulerDateSelector.DayRender += EventsSchedulerDateSelector_DayRender;
 
-			EventsScheduler.DataSourceID = addressesDataSource.ID;
+			EventsScheduler.DataSourceID = eventsDataSource.ID;
 			EventsScheduler.DataKeyField = "ID";
 			EventsScheduler.DataSubjectField = "EventTitle";
 			EventsScheduler.DataStartField = "Start";
@@ -351,9 +351,9 @@ namespace Telerik.Events.WebControls.Admin
 			DateTime toDate = new DateTime(date.Year, date.Month, date.Day, 23, 59, 59);
 			System.Collections.IList events = EventsManager.GetEvents(fromDate, toDate, String.Empty);
 
-			bool dateIsLink = events.Count > 0;
+			bool containsEvents = events.Count > 0;
 
-			if (dateIsLink)
+			if (containsEvents)
 			{
 				TableCell cell = e.Cell;
 				cell.CssClass = "eventDate";

@@ -409,10 +409,10 @@ namespace Telerik.Events.WebControls.Rss
                     AllEvents.Checked = false; 
                     // The filter is a semicolon-separated list of category names, for example
                     // "Music;Sports". Names that no longer exist are ignored.
-                    string[] selectedUrls = filterExpr.Split(';');
-                    foreach (string url in selectedUrls)
+                    string[] selectedCategories = filterExpr.Split(';');
+                    foreach (string categoryName in selectedCategories)
                         foreach (ListItem li in CategoriesList.Items)
-                            if (li.Value == url)
+                            if (li.Value == categoryName)
                                 li.Selected = true;
                 }
             }
@@ -471,12 +471,12 @@ namespace Telerik.Events.WebControls.Rss
 
         private void SelectSingleEventsUrl_Command(object sender, CommandEventArgs e)
         {
-            string controlName = (string)e.CommandArgument;
-            PropertyDescriptor propertyDescriptor = Properties.Find(controlName, false);
+            string propertyName = (string)e.CommandArgument;
+            PropertyDescriptor propertyDescriptor = Properties.Find(propertyName, false);
             // The converter turns the value of the named property into the string that the editor
             // dialog uses as its initial value.
             string sValue = propertyDescriptor.Converter.ConvertToInvariantString(propertyDescriptor.GetValue(this));
-            editorDialog.Show(controlName, e.CommandName, sValue, this);
+            editorDialog.Show(propertyName, e.CommandName, sValue, this);
         }
 
         private void SingleEventsUrlText_TextChanged(object sender, EventArgs e)
