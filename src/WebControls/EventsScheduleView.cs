@@ -393,7 +393,7 @@ namespace Telerik.Events.WebControls
             dataSource.SelectParameters.Add("to", TypeCode.DateTime, to.ToString());
             dataSource.SelectParameters.Add("sortExpression", String.Empty);
             // Only published events are loaded.
-            dataSource.SelectParameters.Add("status", ((ContentStatus)ContentStatus.Published).ToString());
+            dataSource.SelectParameters.Add("status", ContentStatus.Published.ToString());
             dataSource.ObjectCreating += new ObjectDataSourceObjectEventHandler(dataSource_ObjectCreating);
             dataSource.Selecting += new ObjectDataSourceSelectingEventHandler(dataSource_Selecting);
 

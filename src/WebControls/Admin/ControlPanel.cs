@@ -693,7 +693,7 @@ namespace Telerik.Events.WebControls.Admin
             this.eventsManager.FilterExpression = this.eventsFilterExpression;
             this.eventsSchedulerContainer.Controls.Add(dataSource);
 
-            GlobalPermission permission = ((GlobalPermission)this.GetPermission());
+            GlobalPermission permission = this.GetPermission();
             bool allowInsert = permission.CheckDemand(CrudRights.Create);
             // Create rights also grant delete and edit on the calendar as a whole; per-appointment
             // rights are narrowed later in EventsScheduler_AppointmentDataBound.
@@ -1177,8 +1177,7 @@ namespace Telerik.Events.WebControls.Admin
 
             if (containsEvents)
             {
-                TableCell cell = e.Cell;
-                cell.CssClass = "eventDate";
+                e.Cell.CssClass = "eventDate";
             }
         }
 
@@ -1219,7 +1218,7 @@ namespace Telerik.Events.WebControls.Admin
                     this.Mode = Telerik.Cms.Engine.WebControls.Admin.ControlPanel.Modes.AddSubItem;
                     this.EventsMode = EventsDisplayMode.EventsContent;
                     // The clicked slot becomes the default start of the new event form.
-                    this.newEventStart = ((SchedulerCancelEventArgs)e).Appointment.Start;
+                    this.newEventStart = e.Appointment.Start;
                     this.ChildControlsCreated = false;
                     break;
 
@@ -1227,7 +1226,7 @@ namespace Telerik.Events.WebControls.Admin
                 case SchedulerFormMode.AdvancedEdit:
                     // The appointment ID is the event's Guid key, as set by DataKeyField; editing
                     // opens the content item behind it, not the event record.
-                    IEvent evt = this.eventsManager.GetEvent(((Guid)((SchedulerCancelEventArgs)e).Appointment.ID));
+                    IEvent evt = this.eventsManager.GetEvent((Guid)e.Appointment.ID);
                     this.itemId = evt.ContentID;
 
                     this.Mode = Telerik.Cms.Engine.WebControls.Admin.ControlPanel.Modes.EditSubItem;
@@ -1244,7 +1243,7 @@ namespace Telerik.Events.WebControls.Admin
         /// <param name="e">The <see cref="Telerik.Web.UI.AppointmentUpdateEventArgs"/> instance containing the event data.</param>
         private void EventsScheduler_AppointmentUpdate(object sender, AppointmentUpdateEventArgs e)
         {
-            IEvent evt = this.eventsManager.GetEvent((Guid)(((SchedulerCancelEventArgs)e).Appointment.ID));
+            IEvent evt = this.eventsManager.GetEvent((Guid)e.Appointment.ID);
             // The new start and end are rebuilt to whole seconds, dropping milliseconds before
             // they are stored.
             DateTime start = new DateTime(e.ModifiedAppointment.Start.Year, e.ModifiedAppointment.Start.Month, e.ModifiedAppointment.Start.Day, e.ModifiedAppointment.Start.Hour, e.ModifiedAppointment.Start.Minute, e.ModifiedAppointment.Start.Second);
@@ -1280,7 +1279,7 @@ namespace Telerik.Events.WebControls.Admin
         private void EventsScheduler_AppointmentDataBound(object sender, SchedulerEventArgs e)
         {
             IEvent evt = this.eventsManager.GetEvent((Guid)e.Appointment.ID);
-            GlobalPermission permission = ((GlobalPermission)this.GetPermission(evt.ContentItem));
+            GlobalPermission permission = this.GetPermission(evt.ContentItem);
 
             // Each appointment gets rights from its own content item, narrowing the calendar-wide
             // flags set in CreateEventsSchedulerView.

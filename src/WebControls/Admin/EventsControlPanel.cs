@@ -552,7 +552,7 @@ namespace Telerik.Events.WebControls.Admin
 				{
 					if (providersList == null)
 					{
-						providersList = (ListControl)FindRequiredControl<ListControl>("providersList");
+						providersList = FindRequiredControl<ListControl>("providersList");
 					}
 					return providersList;
 				}

@@ -355,8 +355,7 @@ namespace Telerik.Events.WebControls.Admin
 
 			if (containsEvents)
 			{
-				TableCell cell = e.Cell;
-				cell.CssClass = "eventDate";
+				e.Cell.CssClass = "eventDate";
 			}
 		}
 
