@@ -452,11 +452,7 @@ namespace Telerik.Cms.Engine.WebControls.Admin
 		protected string GetCommentCommand(Type viewKind, Guid commentId)
 		{
 			ViewInfo view = ((ViewModeControlBase)this.HostControl).Views.FirstOrDefault(v => viewKind.IsAssignableFrom(v.ViewType));
-			if (view == null)
-				return null;
-			List<string> path = (this.Page.Request.QueryString[ViewKey] ?? string.Empty).Split('/').Take(this.Depth - 1).ToList();
-			path.Add(KeyOf(view.ViewType));
-			return this.CreateCommandUrl(path, commentId == Guid.Empty ? null : commentId.ToString(), null);
+			return view == null ? null : this.CreateHostViewCommand(view.ViewType, commentId == Guid.Empty ? null : commentId.ToString());
 		}
 	}
 

@@ -218,8 +218,14 @@ namespace Telerik.Cms.Web.UI
 
 		protected string CreateHostViewCommand<TView>(string parameter)
 		{
+			return this.CreateHostViewCommand(typeof(TView), parameter);
+		}
+
+		/// <summary>The command for a view of the given type beside this one, in the same host.</summary>
+		protected string CreateHostViewCommand(Type viewType, string parameter)
+		{
 			List<string> path = this.PathOf(this.HostControl);
-			path.Add(KeyOf(typeof(TView)));
+			path.Add(KeyOf(viewType));
 			return this.CreateCommandUrl(path, parameter, null);
 		}
 
