@@ -24,7 +24,7 @@
 <html>
 <head runat="server"><title>Events</title><link rel="stylesheet" href="site.css" /></head>
 <body>
-	<p><a href="Default.aspx">Public page</a> | <a href="Admin.aspx">Administration</a> | <a href="Designer.aspx">Page designer</a> | <a href="RssSettings.aspx">Feed settings</a> | <a href="Feed.aspx">Events feed</a> | <a href="Recurrence.aspx">Recurrence</a> | <a href="OldAdmin.aspx">Old administration</a></p>
+	<!-- #include file="Navigation.inc" -->
 	<form id="form1" runat="server"></form>
 </body>
 </html>

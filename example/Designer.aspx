@@ -34,7 +34,7 @@
 <html>
 <head runat="server"><title>Events list designer</title><link rel="stylesheet" href="site.css" /></head>
 <body>
-	<p><a href="Default.aspx">Public page</a> | <a href="Admin.aspx">Administration</a> | <a href="Designer.aspx">Page designer</a> | <a href="RssSettings.aspx">Feed settings</a> | <a href="Feed.aspx">Events feed</a> | <a href="Recurrence.aspx">Recurrence</a> | <a href="OldAdmin.aspx">Old administration</a></p>
+	<!-- #include file="Navigation.inc" -->
 	<h2>Events list</h2>
 	<form id="form1" runat="server"></form>
 	<p id="saved" runat="server" visible="false">Saved. <a href="Default.aspx">See the public page</a>.</p>
